@@ -267,15 +267,15 @@ namespace WatermarkRemover
         {
             try
             {
-                // AutoSize makes picSource take the image's own size, so the title shows true
-                // pixel dimensions; LocateImage then switches to StretchImage.
+                // LocateImage switches picSource to StretchImage; the title shows the image's own
+                // pixel dimensions.
                 picSource.SizeMode = PictureBoxSizeMode.AutoSize;
                 picSource.Image = System.Drawing.Image.FromFile(photo.Filename);
 
                 picResult.Image = System.Drawing.Image.FromFile(photo.Filename);
 
                 // 图片规格显示
-                this.Text = photo.Filename + "(" + picSource.Width + "x" + picSource.Height + ")";
+                this.Text = photo.Filename + "(" + picSource.Image.Width + "x" + picSource.Image.Height + ")";
 
                 photo.Bitmap2Array((Bitmap)picSource.Image);
 

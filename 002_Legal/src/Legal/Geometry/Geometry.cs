@@ -3,6 +3,9 @@ using System.Drawing;
 
 namespace Legal.Geometry
 {
+    public enum ShowType { Shade }
+    public enum ProjectMode { Project, Perspective }
+    public enum LightType { SunShine, Candle }
     /// <summary>
     /// Light properties
     /// </summary>

@@ -32,10 +32,8 @@ namespace Legal.Image
                 }
                 m_bitmapData = m_currBitmap.LockBits(m_rect, ImageLockMode.WriteOnly, PixelFormat.Format24bppRgb);
                 IntPtr pNative = m_bitmapData.Scan0;
-                // The copy assumes rows with no padding: width * 3 bytes per row. When width * 3
-                // is not a multiple of 4, GDI+ rows are padded, so a byte array that carries that
-                // padding will be laid out with the wrong shape.
-                Marshal.Copy(rawValues, 0, pNative, width * height * 3);
+                // The array carries the row padding of Bitmap2Array, so whole strides are copied.
+                Marshal.Copy(rawValues, 0, pNative, m_bitmapData.Stride * height);
                 m_currBitmap.UnlockBits(m_bitmapData);
                 if (width != oldPicWidth || height != oldPicHeight)
                 {

@@ -145,7 +145,7 @@ namespace Legal.Image
                                 // overrun, so later ClipGray calls use the true pixel area.
                                 if (StatisticHelper.Matrix[index].Height == StatisticHelper.GridSize)
                                 {
-                                    StatisticHelper.Matrix[index].Height = prow + 1;
+                                    StatisticHelper.Matrix[index].Height = prow;
                                 }
                                 continue;
                             }
@@ -154,7 +154,7 @@ namespace Legal.Image
                             {
                                 if (StatisticHelper.Matrix[index].Width == StatisticHelper.GridSize)
                                 {
-                                    StatisticHelper.Matrix[index].Width = pcol + 1;
+                                    StatisticHelper.Matrix[index].Width = pcol;
                                 }
                                 continue;
                             }

@@ -241,8 +241,8 @@ namespace Legal.Image
         public List<Point> TopPoints(out int first_gray)
         {
             int step = 16;
-            // 17 bins of 16 levels, each centred on i*16, with a zero guard at each end so that a
-            // peak can be found at either edge.
+            // 17 bins of 16 levels, each centred on i*16 and kept at ls[i + 1], with a zero guard
+            // at each end so that a peak can be found at either edge.
             int[] ls = new int[256 / step + 3];
             int max = MaxOf(Count);
             ls[0] = 0;
@@ -264,7 +264,7 @@ namespace Legal.Image
             {
                 if (ls[i - 1] < ls[i] && ls[i] > ls[i + 1])
                 {
-                    Point pt = new Point(i * step, ls[i]);
+                    Point pt = new Point((i - 1) * step, ls[i]);
                     lsl.Add(pt);
                 }
             }
@@ -290,7 +290,7 @@ namespace Legal.Image
                 {
                     if (ls[i - 1] > ls[i] && ls[i] < ls[i + 1])
                     {
-                        Point pt = new Point(i * step, ls[i]);
+                        Point pt = new Point((i - 1) * step, ls[i]);
                         ls2.Add(pt);
                     }
                 }

@@ -14,7 +14,7 @@ namespace EasyPay
     {
         public BaseUserAccount()
         {
-            CurrentPlatform = EnvironmentHelper.IsUWPEnvironment ? Platform.Windows : Platform.Android;
+            CurrentPlatform = EnvironmentHelper.IsUWPEnvironment ? Torlavex.Models.Platform.uwp : Torlavex.Models.Platform.win32;
         }
 
         /// <summary>
@@ -76,7 +76,7 @@ namespace EasyPay
         /// <summary>
         /// 获取当前平台
         /// </summary>
-        public Platform CurrentPlatform { get; protected set; }
+        public Torlavex.Models.Platform CurrentPlatform { get; protected set; }
 
         /// <summary>
         /// 可选特权项集合
@@ -173,7 +173,7 @@ namespace EasyPay
         /// </summary>
         public void ShowLoginView()
         {
-            NetPower.AnalysisReport.AnalysisReportHelper.Report_LoginPagePopup();
+            TorlaVex.AnalysisReport.AnalysisReportHelper.Report_LoginPagePopup();
             Dialog.Show<View.UserInfo>("MainWindow").GetResultAsync<bool>();
         }
 

@@ -1,4 +1,4 @@
-using Microsoft.Xaml.Behaviors;
+using System.Windows.Interactivity;
 using System;
 using System.Collections;
 using System.Windows;

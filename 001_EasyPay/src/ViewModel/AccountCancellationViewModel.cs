@@ -1,9 +1,7 @@
 using EasyPay.JsonModel;
 using EasyPay.Tool;
-using EasyPay.UIBase;
 using EasyPay.Utils;
 using EasyPay.View;
-using EasyPay.WebURLs;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
 using Newtonsoft.Json;
@@ -96,7 +94,7 @@ namespace EasyPay.ViewModel
                     LantanexJsonModel jsonModel = new LantanexJsonModel();
                     jsonModel.accessToken = user.accessToken;
                     var jsonString = JsonConvert.SerializeObject(jsonModel);
-                    var request = new RestRequest("https://pay.example/appPay/api/user/info/theCancellation", Method.POST, DataFormat.Json);
+                    var request = new RestRequest(AccountConfig.AccountCancellation_URL, Method.POST, RestSharp.DataFormat.Json);
                     request.AddJsonBody(jsonModel);
                     // This is a synchronous call, so the calling thread waits up to the 30 s
                     // timeout.

@@ -8,7 +8,6 @@ using System.Collections.Generic;
 using System.Linq;
 using HandyControl.Tools.Extension;
 using System.Windows.Media.Imaging;
-using EasyPay.Tool.Mode;
 
 namespace EasyPay.ViewModel
 {
@@ -169,7 +168,7 @@ namespace EasyPay.ViewModel
             IsShowProgressBar = true;
             UserAccountHelper.DefaultAccount.SetWin32PayType(() =>
             {
-                return LoginType.Wechat;
+                return LoginType.WeChat;
             });
             var payResult = await UserAccountHelper.DefaultAccount.Purchase(Privilege);
             ProcessResult(payResult);

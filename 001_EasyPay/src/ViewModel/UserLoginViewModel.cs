@@ -67,7 +67,7 @@ namespace EasyPay.ViewModel
         {
             UserAccountHelper.DefaultAccount.SetWin32LoginType(() =>
             {
-                return LoginType.Wechat;
+                return LoginType.WeChat;
             });
             var result = await UserAccountHelper.DefaultAccount.UserLoginAsync();
             if (result)

@@ -13,6 +13,7 @@ namespace EasyPay.View
         public AccountCancellation()
         {
             InitializeComponent();
+            this.DataContext = new AccountCancellationViewModel();
         }
 
         /// <summary>

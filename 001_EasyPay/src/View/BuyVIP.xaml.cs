@@ -7,7 +7,7 @@ namespace EasyPay.View
     /// <summary>
     /// BuyVIP.xaml 的交互逻辑
     /// </summary>
-    public partial class BuyVIP : Window
+    public partial class BuyVIP : UserControl
     {
         public BuyVIP()
         {
@@ -64,7 +64,7 @@ namespace EasyPay.View
 
         private void CloseButton_Click(object sender, RoutedEventArgs e)
         {
-           
+            (DataContext as BuyVIPViewModel)?.Close();
         }
 
         private void Button_Click(object sender, RoutedEventArgs e)

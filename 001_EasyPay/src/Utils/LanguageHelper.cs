@@ -96,6 +96,9 @@ namespace EasyPay.Utils
             }
             catch
             {
+                // A culture with no dictionary of its own reads the en-US one, as LoadLanguage does.
+                app = Application.LoadComponent(new Uri("/Languages/en-US.xaml", UriKind.Relative)) as ResourceDictionary;
+                value = app.Contains(key) ? app[key].ToString() : value;
             }
             return value;
         }

@@ -19,7 +19,6 @@ using Watermark_Remover;
 using EasyPay;
 using TorlavexDemo;
 using Torlavex.AppBase;
-using Torlavex.AppBase.Common;
 using Rect = OpenCvSharp.Rect;
 using Point = System.Windows.Point;
 
@@ -255,7 +254,7 @@ namespace WatermarkRemover.ViewModels
            {
                // VIP starts as false, so a logged-out state or a missing user reads as non-VIP.
                IsVIP = false;
-               if (UserAccountHelper.DefaultAccount.CurrentLoginStatus == LoginStatus.Logon)
+               if (UserAccountHelper.DefaultAccount.CurrentLoginStatus == LoginStatus.Suc)
                    IsVIP = UserAccountHelper.DefaultAccount.User != null && UserAccountHelper.DefaultAccount.User.IsVIP;
                IsLogin = UserAccountHelper.DefaultAccount.User != null;
            });
@@ -267,7 +266,7 @@ namespace WatermarkRemover.ViewModels
              delegate
              {
                  IsVIP = false;
-                 if (UserAccountHelper.DefaultAccount.CurrentLoginStatus == LoginStatus.Logon)
+                 if (UserAccountHelper.DefaultAccount.CurrentLoginStatus == LoginStatus.Suc)
                      IsVIP = UserAccountHelper.DefaultAccount.User != null && UserAccountHelper.DefaultAccount.User.IsVIP;
                  IsLogin = UserAccountHelper.DefaultAccount.User != null;
              });
@@ -515,7 +514,7 @@ namespace WatermarkRemover.ViewModels
 
                     // Radius 30 is how far around each masked pixel the fill draws from. The
                     // output replaces mat in place.
-                    Cv2.Inpaint(mat, maskTemp, mat, 30, InpaintMethod.NS);
+                    Cv2.Inpaint(mat, maskTemp, mat, 30, InpaintTypes.NS);
                 }
 
                 // An empty TargetDir means the source image's own folder. SourceDirChecked sets it

@@ -40,7 +40,7 @@ namespace Watermark_Remover.Helpers
                     // A 9x9 dilation grows each detected stroke by about 4 px on every side, so
                     // the mask also covers soft edges.
                     Cv2.MorphologyEx(roi, roi, MorphTypes.Dilate, element, iterations: 1);                    //2. 二值图像执行膨胀操作
-                    Mat mask = new Mat(mat.Height, mat.Width, gray.Type());                                     // 3. 创建与原图像同样大小的Mask 表示要修复的区域
+                    Mat mask = new Mat(mat.Height, mat.Width, gray.Type(), Scalar.All(0));                                     // 3. 创建与原图像同样大小的Mask 表示要修复的区域
                     Mat maskROI = mask[rect.Y, rect.Y + rect.Height, rect.X, rect.X + rect.Width];       // 截取文本范围
                     Mat add = new Mat(); ;
                     // Cv2.Add saturates at 255, so the sum stays a valid 8-bit mask value.
@@ -48,7 +48,7 @@ namespace Watermark_Remover.Helpers
                     mask[rect.Y, rect.Y + rect.Height, rect.X, rect.X + rect.Width] = add;                  // 添加到Mark上
                     // Non-zero mask pixels are repainted from a neighbourhood of radius 30 using
                     // the Navier-Stokes method, and the result is written back into mat.
-                    Cv2.Inpaint(mat, mask, mat, 30, InpaintMethod.NS);     // 4. 执行修复
+                    Cv2.Inpaint(mat, mask, mat, 30, InpaintTypes.NS);     // 4. 执行修复
                 }
                 // The GUID name never overwrites the source file or an earlier result. The
                 // extension is kept so SaveImage uses the same format.

@@ -1,0 +1,23 @@
+namespace WatermarkRemover.Classes
+{
+    public static class Utils
+    {
+        /// <summary>
+        /// 文件能作为图片载入时为真；任何失败都为假，不抛出
+        /// </summary>
+        public static bool IsRealImage(string filePath)
+        {
+            try
+            {
+                using (System.Drawing.Image.FromFile(filePath))
+                {
+                    return true;
+                }
+            }
+            catch
+            {
+                return false;
+            }
+        }
+    }
+}

@@ -23,6 +23,7 @@ namespace EasyPay
         Task<(bool, List<OrderModel>)> GetHistoricalOrders();
         void SetWin32LoginType(Func<LoginType> func);
         void SetWin32PayType(Func<LoginType> func);
+        void ShowLoginView();
         void ShowPurchaseView();
     }
 }

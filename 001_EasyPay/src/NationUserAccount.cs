@@ -347,7 +347,7 @@ namespace EasyPay
                 }
                 catch (Exception)
                 {
-                    return null;
+                    return new PayResult { IsSuccess = false, UserAccountType = this.AccountType };
                 }
             });
         }

@@ -15,6 +15,19 @@ namespace HandyControl.Controls
     {
         private static readonly Dictionary<string, Panel> Hosts = new Dictionary<string, Panel>();
 
+        // The mask (Background) covers the host panel, takes its clicks, and the content sits on
+        // it at the content alignments.
+        static Dialog()
+        {
+            var mask = new FrameworkElementFactory(typeof(Border));
+            mask.SetValue(Border.BackgroundProperty, new TemplateBindingExtension(BackgroundProperty));
+            var content = new FrameworkElementFactory(typeof(ContentPresenter));
+            content.SetValue(HorizontalAlignmentProperty, new TemplateBindingExtension(HorizontalContentAlignmentProperty));
+            content.SetValue(VerticalAlignmentProperty, new TemplateBindingExtension(VerticalContentAlignmentProperty));
+            mask.AppendChild(content);
+            TemplateProperty.OverrideMetadata(typeof(Dialog), new FrameworkPropertyMetadata(new ControlTemplate(typeof(Dialog)) { VisualTree = mask }));
+        }
+
         public static readonly DependencyProperty TokenProperty = DependencyProperty.RegisterAttached(
             "Token", typeof(string), typeof(Dialog), new PropertyMetadata(null, OnTokenChanged));
 

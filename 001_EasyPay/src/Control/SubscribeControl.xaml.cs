@@ -29,8 +29,17 @@ namespace EasyPay.Control
         {
             if (lbPrivileges.SelectedItem is PrivilegeItem item)
             {
-                Dialog.Show<View.QRCode>("BuyVIP").Initialize<QRCodeViewModel>(vm => vm.Privilege = item).GetResultAsync<object>();
+                // A purchase is made for a signed-in user only.
+                if (UserAccountHelper.DefaultAccount.User == null)
+                    UserAccountHelper.DefaultAccount.ShowLoginView();
+                else
+                    Dialog.Show<View.QRCode>("BuyVIP").Initialize<QRCodeViewModel>(vm => vm.Privilege = item).GetResultAsync<object>();
             }
+        }
+
+        private void CloseButton_Click(object sender, RoutedEventArgs e)
+        {
+            (Parent as Dialog)?.Close();
         }
     }
 }

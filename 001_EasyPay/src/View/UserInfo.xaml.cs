@@ -21,6 +21,10 @@ namespace EasyPay.View
             this.DataContext = new UserInfoViewModel();
         }
 
+        private void CloseButton_Click(object sender, RoutedEventArgs e)
+        {
+            (DataContext as UserInfoViewModel)?.CloseAction?.Invoke();
+        }
 
     }
 }

@@ -24,7 +24,8 @@ namespace EasyPay.ViewModel
         {
             Result = true;
             CloseAction?.Invoke();
-            UserAccountHelper.DefaultAccount.ShowPurchaseView();
+            // DefaultAccount stays null in a UWP environment.
+            UserAccountHelper.DefaultAccount?.ShowPurchaseView();
         }
     }
 }

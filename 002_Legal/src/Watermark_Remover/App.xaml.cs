@@ -18,6 +18,8 @@ namespace Watermark_Remover
             UserAccountHelper.Initialize("", "", "", "Watermark_Remover", "", UserAccountHelper.ChangedChannelName(platform),
                 Assembly.GetExecutingAssembly().GetName().Version.ToString(),
                 AppUtils.GetInstallDateTime().ToString("yyyy-MM-dd HH:mm:ss"), platform);
+            // A user who signed in before is signed in again from the saved token or user cache.
+            UserAccountHelper.DefaultAccount?.DefaultUserLoginAsync(true);
             base.OnStartup(e);
         }
     }

@@ -1,5 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
+using System.Security.Principal;
 using System.Text;
 using System.Windows.Interop;
 
@@ -8,6 +9,7 @@ namespace Watermark_Remover
     /// <summary>
     /// 提权拖拽：程序以管理员身份运行时，普通权限程序拖入的文件到不了 WPF 的 Drop。
     /// 这里放行拖放消息，让窗口接收 WM_DROPFILES，并以 DragDrop 事件交出文件路径。
+    /// 窗口的 OLE 拖放目标优先于 WM_DROPFILES，所以提权时先撤销它；未提权时不动 WPF 自己的 Drop。
     /// </summary>
     public class ElevatedFileDroper
     {
@@ -22,6 +24,11 @@ namespace Watermark_Remover
         public void AddHook()
         {
             IntPtr hwnd = HwndSource.Handle;
+            if (!new WindowsPrincipal(WindowsIdentity.GetCurrent()).IsInRole(WindowsBuiltInRole.Administrator))
+            {
+                return;
+            }
+            RevokeDragDrop(hwnd);
             foreach (uint message in new[] { WM_DROPFILES, WM_COPYDATA, WM_COPYGLOBALDATA })
             {
                 ChangeWindowMessageFilterEx(hwnd, message, MSGFLT_ALLOW, IntPtr.Zero);
@@ -57,6 +64,9 @@ namespace Watermark_Remover
 
         [DllImport("user32.dll", SetLastError = true)]
         private static extern bool ChangeWindowMessageFilterEx(IntPtr hwnd, uint message, uint action, IntPtr changeFilterStruct);
+
+        [DllImport("ole32.dll")]
+        private static extern int RevokeDragDrop(IntPtr hwnd);
 
         [DllImport("shell32.dll")]
         private static extern void DragAcceptFiles(IntPtr hwnd, bool accept);

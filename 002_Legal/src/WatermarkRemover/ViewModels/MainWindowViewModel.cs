@@ -597,9 +597,6 @@ namespace WatermarkRemover.ViewModels
                         if (Utils.IsRealImage(fileImagePath))
                         {
                             DoAddImage(fileImagePath);
-                            // After one real image has been accepted, further drops are refused
-                            // until Clear turns dropping back on.
-                            ThisCanvas.AllowDrop = false;
                         }
                     }
                 }

@@ -137,7 +137,7 @@ namespace Watermark_Remover
 
         #region Picture Selection
 
-        bool IsImageFile(string filePath , out double width,out double height)
+        internal static bool IsImageFile(string filePath , out double width,out double height)
         {
             width = height = 0;
             // A file counts as an image only if System.Drawing can load it. Its pixel size then

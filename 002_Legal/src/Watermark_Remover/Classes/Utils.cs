@@ -7,17 +7,7 @@ namespace WatermarkRemover.Classes
         /// </summary>
         public static bool IsRealImage(string filePath)
         {
-            try
-            {
-                using (System.Drawing.Image.FromFile(filePath))
-                {
-                    return true;
-                }
-            }
-            catch
-            {
-                return false;
-            }
+            return Watermark_Remover.MainWindow.IsImageFile(filePath, out _, out _);
         }
     }
 }

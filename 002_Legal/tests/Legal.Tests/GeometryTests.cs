@@ -61,15 +61,23 @@ namespace Legal.Tests
         [Fact]
         public void World2Sceen_ProjectionModes()
         {
+            // A new domain projects with the starting eye (400, 400, 400) before any Eye is set;
+            // the depth is the eye's distance from the origin.
+            AppDomain fresh = AppDomain.CreateDomain("fresh", null, AppDomain.CurrentDomain.SetupInformation);
+            fresh.DoCallBack(() => AppDomain.CurrentDomain.SetData("z", Coordination.World2Sceen(new Point3D(0, 0, 0)).Z));
+            Near(400 * Math.Sqrt(3), (double)fresh.GetData("z"));
+            AppDomain.Unload(fresh);
+
             Coordination.Scale = 2;
             Coordination.Eye = new Point3D(10, 0, 0);
             var up = new Point3D(0, 0, 1);
             try
             {
                 Coordination.Mode = ProjectMode.Project;
-                // Looking along -X with Z up: the world up axis points up the screen (negative Y).
-                Near(new Point3D(0, -2, 0), Coordination.World2Sceen(up));
-                Near(new Point3D(-2, 0, 0), Coordination.World2Sceen(new Point3D(0, 1, 0)));
+                // Looking along -X with Z up: the world up axis points up the screen (negative Y),
+                // 10 deep from the eye.
+                Near(new Point3D(0, -2, 10), Coordination.World2Sceen(up));
+                Near(new Point3D(-2, 0, 10), Coordination.World2Sceen(new Point3D(0, 1, 0)));
 
                 // Perspective scales by the eye's height over the depth: the same sideways offset
                 // shows three times as large at a third of the depth.
@@ -251,6 +259,9 @@ namespace Legal.Tests
             // Loop: row 0 also holds x3, row 3 also holds x0.
             x = NumericMethod.ChaseLoop(3, ones(), fours(), ones(), new double[] { 10, 12, 18, 20 });
             for (int i = 0; i < 4; i++) Near(i + 1, x[i], 1e-12);
+            // Rows whose three coefficients all differ; the solution is (1, 2, 3, 4, 5).
+            x = NumericMethod.ChaseLoop(4, new double[] { 2, 1, 3, 1, 2 }, new double[] { 7, 8, 9, 6, 7 }, new double[] { 1, 2, 1, 3, 1 }, new double[] { 19, 23, 37, 42, 44 });
+            for (int i = 0; i < 5; i++) Near(i + 1, x[i], 1e-12);
         }
 
         [Fact]

@@ -54,11 +54,23 @@ namespace Legal.Tests
                 Bitmap r2 = BitmapTransform.RotateImg2(bmp, 180);
                 Assert.Equal(new Size(100, 50), r2.Size);
                 Assert.Equal(Color.Black.ToArgb(), r2.GetPixel(95, 45).ToArgb());
+                // A quarter turn back about the image's own centre fills the 50x100 box, whose
+                // top half the result keeps.
+                r2 = BitmapTransform.RotateImg2(bmp, 90);
+                Assert.Equal(Color.White.ToArgb(), r2.GetPixel(45, 25).ToArgb());
+                Assert.Equal(0, r2.GetPixel(55, 25).A);
 
                 Bitmap r3 = BitmapTransform.Rotate(bmp, 90, Color.Red);
                 Assert.InRange(r3.Width, 51, 53);
                 Assert.InRange(r3.Height, 101, 103);
                 Assert.Equal(Color.Black.ToArgb(), r3.GetPixel(r3.Width - 6, 6).ToArgb());
+            }
+            // An indexed source is turned on a 32-bit canvas.
+            using (var indexed = new Bitmap(20, 10, PixelFormat.Format8bppIndexed))
+            {
+                Bitmap r4 = BitmapTransform.Rotate(indexed, 90, Color.Red);
+                Assert.Equal(PixelFormat.Format32bppArgb, r4.PixelFormat);
+                Assert.Equal(Color.Red.ToArgb(), r4.GetPixel(0, 0).ToArgb());
             }
         }
 
@@ -194,8 +206,8 @@ namespace Legal.Tests
             Assert.Equal(100, red.SumOffset);
             Assert.Equal(0, StatisticHelper.Items[2].SumCount);
 
-            // 100 coloured pixels lie within 0.5% to 5% of a 128x128 tile but not of the image.
-            Assert.Equal(1, StatisticHelper.GridColorClip);
+            // 100 coloured pixels lie within 0.5% to 5% of a 100x100 image but not of this one.
+            Assert.Equal(-1, StatisticHelper.GridColorClip);
             Assert.False(StatisticHelper.GoodOffset(300, 200));
             Assert.True(StatisticHelper.GoodOffset(100, 100));
 
@@ -215,6 +227,25 @@ namespace Legal.Tests
                 Assert.Equal(Color.FromArgb(200, 200, 200).ToArgb(), chart.GetPixel(200, 55).ToArgb());
             }
             Assert.Null(gray.Draw(11, 60));
+
+            StatisticHelper.Initialize(100, 100);
+            for (int i = 0; i < 100; i++) StatisticHelper.AppendGlobal(false, 220, 30, 30);
+            Assert.Equal(1, StatisticHelper.GridColorClip);
+        }
+
+        [Fact]
+        public void TopPoints_FirstGrayIsTheValleyNearestTheFirstPeak()
+        {
+            // Levels and their counts: peaks of 60 at 128 and 70 at 160 pass the size check,
+            // and the valleys lie at 32, 64 and 144.
+            var levels = new[] { 16, 32, 48, 64, 80, 96, 112, 128, 144, 160 };
+            var counts = new[] { 10, 4, 12, 3, 20, 36, 50, 60, 8, 70 };
+            var info = new StatisticInfo();
+            for (int k = 0; k < levels.Length; k++)
+                for (int i = 0; i < counts[k]; i++) info.Append((byte)levels[k], 0);
+            int firstGray;
+            Assert.Equal(new[] { 128, 160 }, info.TopPoints(out firstGray).ConvertAll(p => p.X));
+            Assert.Equal(144, firstGray);
         }
 
         [Fact]

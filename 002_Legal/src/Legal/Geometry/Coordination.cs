@@ -7,8 +7,8 @@ namespace Legal.Geometry {
         // 投影模式
         public static ProjectMode Mode = ProjectMode.Project;
         /// <summary>
-        /// Matrix is built only in the Eye setter, so assign Eye before projecting in Project or
-        /// Perspective mode; changing lookAt or lookUp alone leaves Matrix unchanged.
+        /// Matrix is built from the starting Eye and again in the Eye setter; changing lookAt or
+        /// lookUp alone leaves Matrix unchanged.
         /// </summary>
         private static Point3D eyeAt = new Point3D(400, 400, 400);
         public static Point3D Eye {
@@ -27,7 +27,7 @@ namespace Legal.Geometry {
         /// <summary>
         /// 变换矩阵
         /// </summary>
-        private static double[,] Matrix;
+        private static double[,] Matrix = Algebra.MatrixLookAtLH(eyeAt, lookAt, lookUp);
         /// <summary>
         /// 将世界坐标系的点置换为屏幕坐标系的点
         /// </summary>

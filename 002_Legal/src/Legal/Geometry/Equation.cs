@@ -132,8 +132,8 @@ namespace Legal.Geometry
     /// <returns></returns>
         public static Point3D Project(double[,] m,Point3D p)
         {
-            // W of src is 0, so the matrix's translation row is not applied.
-            Vector src = new Vector(p.X,p.Y,p.Z);
+            // W of src is 1, so the matrix's translation row is applied.
+            Vector src = new Vector(p.X,p.Y,p.Z,1);
             Vector des = new Vector(0,0,0);
 
             for (int i = 0; i < 4; i++) {

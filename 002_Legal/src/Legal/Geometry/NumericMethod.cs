@@ -47,8 +47,8 @@ namespace Legal.Geometry {
             for (int i = 1; i <= n - 1; i++) {
                 t = c1[i - 1] / a[i];
                 c1[i - 1] = 0;
-                c1[i] = c1[i] - a[i] * t;
-                c1[i + 1] = c1[i + 1] - b[i] * t;
+                c1[i] = c1[i] - b[i] * t;
+                c1[i + 1] = c1[i + 1] - c[i] * t;
                 d[n] = d[n] - d[i] * t;
             }
             a[0] = 0;

@@ -54,7 +54,8 @@ namespace Legal.Image
             {
                 // Every other pixel format is redrawn into 24-bit first so that the buffer is
                 // always three bytes per pixel in blue, green, red order.
-                if (bitmap.PixelFormat != PixelFormat.Format24bppRgb)
+                bool converted = bitmap.PixelFormat != PixelFormat.Format24bppRgb;
+                if (converted)
                 {
                     bitmap = ConvertTo24(bitmap);
                 }
@@ -70,6 +71,7 @@ namespace Legal.Image
                 byte[] managedArray = new byte[size];
                 Marshal.Copy(pNative, managedArray, 0, size);
                 bitmap.UnlockBits(bitmapData);
+                if (converted) bitmap.Dispose();
                 return managedArray;
             }
             catch (Exception e)

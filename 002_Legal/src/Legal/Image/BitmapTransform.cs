@@ -76,7 +76,7 @@ namespace Legal.Image
             // same angle.
             g.RotateTransform(360 - angle);
             g.TranslateTransform(-pCenter.X, -pCenter.Y);
-            g.DrawImageUnscaled(b, new System.Drawing.Rectangle(0, 0, w, h));
+            g.DrawImageUnscaled(b, imgRectangle);
             g.ResetTransform();
             g.Save();
             g.Dispose();
@@ -86,6 +86,8 @@ namespace Legal.Image
             Bitmap newImage = new Bitmap(w, h);
             System.Drawing.Graphics gOut = System.Drawing.Graphics.FromImage(newImage);
             gOut.DrawImageUnscaled(dsImage, new System.Drawing.Rectangle(0, 0, W, H));
+            gOut.Dispose();
+            dsImage.Dispose();
             return newImage;
         }
         public static Bitmap Rotate(Bitmap bmp, float angle, Color bkColor)
@@ -96,9 +98,9 @@ namespace Legal.Image
             int H = bmp.Height + 2;
 
             System.Drawing.Imaging.PixelFormat fmt;
-            // A transparent background needs an alpha channel, so the format is forced to 32bpp
-            // ARGB; otherwise the source format is kept.
-            if (bkColor == Color.Transparent)
+            // A transparent background needs an alpha channel, and an indexed format cannot be
+            // drawn on, so both are forced to 32bpp ARGB; otherwise the source format is kept.
+            if (bkColor == Color.Transparent || (bmp.PixelFormat & System.Drawing.Imaging.PixelFormat.Indexed) != 0)
             {
                 fmt = System.Drawing.Imaging.PixelFormat.Format32bppArgb;
             }

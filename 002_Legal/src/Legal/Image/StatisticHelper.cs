@@ -10,8 +10,11 @@ namespace Legal.Image
         public static List<StatisticInfo> Items = new List<StatisticInfo>();
         public static int GridSize = 128;
         public static List<StatisticInfo> Matrix = new List<StatisticInfo>();
+        // Pixel count of the whole image, the scale of the sums in Items.
+        private static int Area = 0;
         public static void Initialize(int width, int height)
         {
+            Area = width * height;
             Items.Clear();
             // Seven whole-image histograms, one per channel class, in the same order as the
             // ColorGrade bar rows.
@@ -131,9 +134,9 @@ namespace Legal.Image
         {
             get
             {
-                // The window is one tile's area: with 128 this accepts a colour channel whose
-                // offset sum is between 81 and 819.
-                int min = GridSize * GridSize;
+                // Items hold the whole image, so the window is the image's area, as in
+                // GoodOffset.
+                int min = Area;
                 for (int i = 1; i < Items.Count; i++)
                 {
                     int os = Items[i].SumOffset;

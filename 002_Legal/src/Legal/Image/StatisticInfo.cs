@@ -91,8 +91,7 @@ namespace Legal.Image
             get
             {
                 int sum = 0;
-                // Stops before 255, so bin 255 is left out of the sum.
-                for (int i = 0; i < 255; i++)
+                for (int i = 0; i < 256; i++)
                 {
                     sum += Offset[i];
                 }
@@ -294,10 +293,9 @@ namespace Legal.Image
                         ls2.Add(pt);
                     }
                 }
-                // The comparer does not use b, so the order is not a true sort by distance;
-                // first_gray takes the first valley in whatever order comes out, or 16 below the
-                // first peak when there are no valleys.
-                ls2.Sort((a, b) => { return (a.X - result[0].X); });
+                // Valleys are sorted by their distance from the first peak; first_gray takes the
+                // nearest one, or 16 below the first peak when there are no valleys.
+                ls2.Sort((a, b) => { return Math.Abs(a.X - result[0].X) - Math.Abs(b.X - result[0].X); });
                 if (ls2.Count > 0)
                 {
                     first_gray = ls2[0].X;
@@ -359,34 +357,35 @@ namespace Legal.Image
             if (width < 12 || height < 12)
                 return null;
             Bitmap bitmap = new Bitmap(width, height);
-            Graphics graphics = Graphics.FromImage(bitmap);
+            using Graphics graphics = Graphics.FromImage(bitmap);
             graphics.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.HighQualityBicubic;
             graphics.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.HighQuality;
-            graphics.FillRectangle(new SolidBrush(Color.White), new Rectangle(0, 0, width, height));
-            graphics.DrawRectangle(new Pen(Color.Black, 1), new Rectangle(0, 0, width - 1, height - 1));
+            graphics.FillRectangle(Brushes.White, new Rectangle(0, 0, width, height));
+            graphics.DrawRectangle(Pens.Black, new Rectangle(0, 0, width - 1, height - 1));
             if (Index % 7 == 0)
             {
-                graphics.DrawLines(new Pen(Color.Black, 1), PointsCount(height));
-                graphics.DrawLines(new Pen(Color.Red, 1), PointsBigCount(height));
+                graphics.DrawLines(Pens.Black, PointsCount(height));
+                graphics.DrawLines(Pens.Red, PointsBigCount(height));
             }
             if (Index % 7 > 0)
             { 
-                graphics.DrawLines(new Pen(Color.Black, 1), PointsCount(height));    
-                graphics.DrawLines(new Pen(Color.Gray, 1), PointsOffset(height));
+                graphics.DrawLines(Pens.Black, PointsCount(height));    
+                graphics.DrawLines(Pens.Gray, PointsOffset(height));
             }
             Color[] cs = ColorGrade.BarColors(Index % 7);
             for (int i = 0; i < 256; i++)
             {
-                graphics.DrawLine(new Pen(cs[i], 1), new Point(i, height - 10), new Point(i, height - 1));
+                using (Pen pen = new Pen(cs[i], 1))
+                    graphics.DrawLine(pen, new Point(i, height - 10), new Point(i, height - 1));
             }
 
-            Font font = new Font("Arial", 11);
+            using Font font = new Font("Arial", 11);
             int max = MaxOf(Count);
             SizeF s = graphics.MeasureString((Index / 7) + ":" + max + "/" + SumCount, font);
-            graphics.DrawString((Index / 7) + ":" + max + "/" + SumCount, font, new SolidBrush(Color.Black), new PointF(width / 2 - s.Width / 2, 6));
+            graphics.DrawString((Index / 7) + ":" + max + "/" + SumCount, font, Brushes.Black, new PointF(width / 2 - s.Width / 2, 6));
             // Placed using the width of the first label, so the two text lines start at the same
             // x.
-            graphics.DrawString(Width + "x" + Height, font, new SolidBrush(Color.Black), new PointF(width / 2 - s.Width / 2, 26));
+            graphics.DrawString(Width + "x" + Height, font, Brushes.Black, new PointF(width / 2 - s.Width / 2, 26));
 
             return bitmap;
         }

@@ -239,6 +239,8 @@ namespace WatermarkRemover
                 photo = new PhotoInfo(resultFile);
 
                 LoadImage();
+                // 图片未能装入：保留前一幅
+                if (photo.Bytes == null) { photo = ph; LocateImage(); Cursor = Cursors.Default; return; }
 
                 StatisticImage();
 
@@ -270,9 +272,14 @@ namespace WatermarkRemover
                 // LocateImage switches picSource to StretchImage; the title shows the image's own
                 // pixel dimensions.
                 picSource.SizeMode = PictureBoxSizeMode.AutoSize;
-                picSource.Image = System.Drawing.Image.FromFile(photo.Filename);
+                // Copies of the file's picture are shown, so the file is closed again and can be
+                // saved over.
+                using (var file = System.Drawing.Image.FromFile(photo.Filename))
+                {
+                    picSource.Image = new Bitmap(file);
 
-                picResult.Image = System.Drawing.Image.FromFile(photo.Filename);
+                    picResult.Image = new Bitmap(file);
+                }
 
                 // 图片规格显示
                 this.Text = photo.Filename + "(" + picSource.Image.Width + "x" + picSource.Image.Height + ")";
@@ -391,13 +398,13 @@ namespace WatermarkRemover
             saveFileDialog1.FileName = photo.Filename;
             if (saveFileDialog1.ShowDialog() == DialogResult.OK)
             {
-                // A file is written only when its name ends in one of these lowercase suffixes;
-                // any other name writes nothing.
-                if (saveFileDialog1.FileName.EndsWith(".jpg")) picResult.Image.Save(saveFileDialog1.FileName, System.Drawing.Imaging.ImageFormat.Jpeg);
-                if (saveFileDialog1.FileName.EndsWith(".jpeg")) picResult.Image.Save(saveFileDialog1.FileName, System.Drawing.Imaging.ImageFormat.Jpeg);
-                if (saveFileDialog1.FileName.EndsWith(".png")) picResult.Image.Save(saveFileDialog1.FileName, System.Drawing.Imaging.ImageFormat.Png);
-                if (saveFileDialog1.FileName.EndsWith(".gif")) picResult.Image.Save(saveFileDialog1.FileName, System.Drawing.Imaging.ImageFormat.Gif);
-                if (saveFileDialog1.FileName.EndsWith(".bmp")) picResult.Image.Save(saveFileDialog1.FileName, System.Drawing.Imaging.ImageFormat.Bmp);
+                // A file is written only when its name ends in one of these suffixes, in either
+                // case; any other name writes nothing.
+                if (saveFileDialog1.FileName.EndsWith(".jpg", StringComparison.OrdinalIgnoreCase)) picResult.Image.Save(saveFileDialog1.FileName, System.Drawing.Imaging.ImageFormat.Jpeg);
+                if (saveFileDialog1.FileName.EndsWith(".jpeg", StringComparison.OrdinalIgnoreCase)) picResult.Image.Save(saveFileDialog1.FileName, System.Drawing.Imaging.ImageFormat.Jpeg);
+                if (saveFileDialog1.FileName.EndsWith(".png", StringComparison.OrdinalIgnoreCase)) picResult.Image.Save(saveFileDialog1.FileName, System.Drawing.Imaging.ImageFormat.Png);
+                if (saveFileDialog1.FileName.EndsWith(".gif", StringComparison.OrdinalIgnoreCase)) picResult.Image.Save(saveFileDialog1.FileName, System.Drawing.Imaging.ImageFormat.Gif);
+                if (saveFileDialog1.FileName.EndsWith(".bmp", StringComparison.OrdinalIgnoreCase)) picResult.Image.Save(saveFileDialog1.FileName, System.Drawing.Imaging.ImageFormat.Bmp);
             }
         }
 
@@ -902,12 +909,13 @@ namespace WatermarkRemover
             if (list.Count < 1) return new PointF((float)x, 0);
             for (int i = 0; i < list.Count - 1; i++)
             {
-                if (list[i].X < x) continue;
+                if (list[i + 1].X < x) continue;
                 // 计算此点的值
                 double y = list[i].Y + (x - list[i].X) * (list[i + 1].Y - list[i].Y) / (list[i + 1].X - list[i].X);
                 return new PointF((float)x, (float)y);
             }
-            return new PointF((float)x, 0);
+            // 最后一点之右沿用其值
+            return new PointF((float)x, list[list.Count - 1].Y);
         }
 
         // 求标准差

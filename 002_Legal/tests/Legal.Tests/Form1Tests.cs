@@ -251,6 +251,11 @@ namespace Legal.Tests
                 Assert.Equal(Color.FromArgb(255, 0, 0, 0), saved.GetPixel(29, 30));
                 Assert.Equal(Color.FromArgb(255, 255, 255, 255), saved.GetPixel(5, 5));
             }
+            // A name with an upper-case extension, as a camera gives it, is written too.
+            Photo.Filename = Path.Combine(dir, "PAGE.PNG");
+            AcceptDialogs(() => Click("btnSave"));
+            using (var saved = new Bitmap(Photo.Filename))
+                Assert.Equal(ImageFormat.Png, saved.RawFormat);
         }
 
         [Fact]

@@ -389,6 +389,8 @@ namespace Watermark_Remover
         {
             if (lstPics.SelectedItem == null)
             {
+                // A removed or cleared picture leaves the canvas with its masks.
+                canvas.Children.Clear();
                 return;
             }
 
@@ -416,8 +418,8 @@ namespace Watermark_Remover
                 return;
             }
             // Only the render transform changes, so img.Width and Height stay at layout size.
-            // Scale has no lower bound, and going below zero mirrors the image.
-            CurrentInfo.Scale -= 0.1;
+            // Scale stops at 0.1, so the image never vanishes or mirrors.
+            CurrentInfo.Scale = Math.Max(0.1, CurrentInfo.Scale - 0.1);
             img.RenderTransform = new ScaleTransform(CurrentInfo.Scale, CurrentInfo.Scale);
             CurrentInfo.Width = img.Width;
             CurrentInfo.Height = img.Height;
@@ -571,9 +573,10 @@ namespace Watermark_Remover
                     #endregion
 
                 }
-                catch
+                catch (Exception ex)
                 {
-
+                    gridProgress.Visibility = Visibility.Collapsed;
+                    MessageBox.Show(ex.Message);
                 }
             }
             else

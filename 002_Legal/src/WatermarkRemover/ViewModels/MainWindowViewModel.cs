@@ -328,10 +328,15 @@ namespace WatermarkRemover.ViewModels
                 ThisCanvas.Background = new ImageBrush { ImageSource = img };
                 ThisCanvas.Cursor = System.Windows.Input.Cursors.Cross;
 
-                // Clear detaches these four handlers again.
+                // Each handler is detached before it is attached, so selecting an image again adds
+                // no second copy; Clear detaches these four handlers again.
+                ThisCanvas.MouseLeftButtonDown -= canvas_LeftMouseDown;
                 ThisCanvas.MouseLeftButtonDown += canvas_LeftMouseDown;
+                ThisCanvas.MouseMove -= canvas_MouseMove;
                 ThisCanvas.MouseMove += canvas_MouseMove;
+                ThisCanvas.MouseLeftButtonUp -= canvas_LeftMouseUp;
                 ThisCanvas.MouseLeftButtonUp += canvas_LeftMouseUp;
+                ThisCanvas.MouseLeave -= canvas_MouseLeave;
                 ThisCanvas.MouseLeave += canvas_MouseLeave;
 
                 // Zoom is reset to 1 so the stored pixel rectangles can be drawn at their raw
@@ -478,18 +483,18 @@ namespace WatermarkRemover.ViewModels
         {
             try
             {
-                Mat mat = new Mat(SelectedImageItem.ThisFilePath, ImreadModes.Color);//原图加载
+                using Mat mat = new Mat(SelectedImageItem.ThisFilePath, ImreadModes.Color);//原图加载
 
                 foreach (Rect r in SelectedImageItem.Rectangles)
                 {
-                    Mat mask = new Mat(); //自动生成的遮罩图
+                    using Mat mask = new Mat(); //自动生成的遮罩图
                     // The gray mask is rebuilt from mat on every pass. Inpaint writes back into
                     // mat, so each later rectangle sees the result of the earlier ones.
                     Cv2.CvtColor(mat, mask, ColorConversionCodes.BGRA2GRAY, 0);
 
                     // temp is a region of mask that shares its memory, so the in-place threshold
                     // and dilation below change mask only inside r.
-                    Mat temp = new Mat(mask, r);
+                    using Mat temp = new Mat(mask, r);
                     // With the Otsu flag the threshold is chosen from the region's own histogram
                     // and the 0 passed here is not used. The result is a 0/255 split of the
                     // rectangle's pixels.
@@ -497,15 +502,15 @@ namespace WatermarkRemover.ViewModels
 
                     // A 9x9 ellipse dilation widens the marked pixels by up to 4 px in each
                     // direction, so the soft edges around the mark are also filled.
-                    Mat k = Cv2.GetStructuringElement(MorphShapes.Ellipse, new OpenCvSharp.Size(9, 9));
+                    using Mat k = Cv2.GetStructuringElement(MorphShapes.Ellipse, new OpenCvSharp.Size(9, 9));
                     Cv2.MorphologyEx(temp, temp, MorphTypes.Dilate, k);
 
-                    Mat maskTemp = new Mat(mat.Height, mat.Width, mask.Type(), Scalar.All(0));
+                    using Mat maskTemp = new Mat(mat.Height, mat.Width, mask.Type(), Scalar.All(0));
                     // maskTemp is all zero and the size of the whole image. su is the part of it
                     // covered by r, so the finished mask is nonzero only inside the marked
                     // rectangle.
-                    Mat su = maskTemp[r.Y, r.Y + r.Height, r.X, r.X + r.Width];//C++切片操作
-                    Mat huo = new Mat();//C++逻辑或操作
+                    using Mat su = maskTemp[r.Y, r.Y + r.Height, r.X, r.X + r.Width];//C++切片操作
+                    using Mat huo = new Mat();//C++逻辑或操作
                     // Adding the thresholded region to a zero region just copies it. Writing it
                     // back at the same bounds leaves everything outside r at zero, so inpainting
                     // never touches pixels outside the rectangle.

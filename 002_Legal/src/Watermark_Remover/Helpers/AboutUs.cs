@@ -169,8 +169,8 @@ namespace Watermark_Remover.Helpers
         /// </summary>
         public string PrivacyPolicy => "隐私政策";
         /// <summary>
-        /// Only the exact tag "zh-CN" is matched. Any other value, including null before Language
-        /// was read, takes the default branch.
+        /// The exact tag "zh-CN" gives the Chinese page. Every other value, including null, gives
+        /// the English page.
         /// </summary>
         public string PrivacyPolicy_Value
         {
@@ -184,7 +184,7 @@ namespace Watermark_Remover.Helpers
                         }
                     default:
                         {
-                            return "https://www.sampleapps.example/moreapps/privacy_policy/windows.sample.watermark_remover/policy_other_cn.html";
+                            return "https://www.sampleapps.example/moreapps/privacy_policy/windows.sample.watermark_remover/policy_other_en.html";
                         }
                 }
             }

@@ -23,26 +23,26 @@ namespace Watermark_Remover.Helpers
             try
             {
 
-                var mat = new Mat(filePath, ImreadModes.Color);
+                using var mat = new Mat(filePath, ImreadModes.Color);
                 foreach (var rect in rects)
                 {
-                    Mat gray = new Mat();
+                    using Mat gray = new Mat();
                     // The gray image is rebuilt from mat on every pass, so later rectangles see
                     // the pixels already repainted for earlier ones.
                     Cv2.CvtColor(mat, gray, ColorConversionCodes.BGRA2GRAY);
                     //选中区域
-                    Mat roi = new Mat(gray, rect);
+                    using Mat roi = new Mat(gray, rect);
                     // With Otsu the 0 is ignored: the threshold is chosen from this region's
                     // histogram, and every pixel becomes 0 or 255. roi shares memory with gray, so
                     // it is changed in place.
                     Cv2.Threshold(roi, roi, 0, 255, ThresholdTypes.Otsu);    //检测出文本轮廓
-                    Mat element = Cv2.GetStructuringElement(MorphShapes.Ellipse, new OpenCvSharp.Size(9, 9));    // 1. 指定结构化椭圆核心
+                    using Mat element = Cv2.GetStructuringElement(MorphShapes.Ellipse, new OpenCvSharp.Size(9, 9));    // 1. 指定结构化椭圆核心
                     // A 9x9 dilation grows each detected stroke by about 4 px on every side, so
                     // the mask also covers soft edges.
                     Cv2.MorphologyEx(roi, roi, MorphTypes.Dilate, element, iterations: 1);                    //2. 二值图像执行膨胀操作
-                    Mat mask = new Mat(mat.Height, mat.Width, gray.Type(), Scalar.All(0));                                     // 3. 创建与原图像同样大小的Mask 表示要修复的区域
-                    Mat maskROI = mask[rect.Y, rect.Y + rect.Height, rect.X, rect.X + rect.Width];       // 截取文本范围
-                    Mat add = new Mat(); ;
+                    using Mat mask = new Mat(mat.Height, mat.Width, gray.Type(), Scalar.All(0));                                     // 3. 创建与原图像同样大小的Mask 表示要修复的区域
+                    using Mat maskROI = mask[rect.Y, rect.Y + rect.Height, rect.X, rect.X + rect.Width];       // 截取文本范围
+                    using Mat add = new Mat(); ;
                     // Cv2.Add saturates at 255, so the sum stays a valid 8-bit mask value.
                     Cv2.Add(roi, maskROI, add);       // 两个文本范围区域做加操作。
                     mask[rect.Y, rect.Y + rect.Height, rect.X, rect.X + rect.Width] = add;                  // 添加到Mark上

@@ -86,6 +86,8 @@ namespace EasyPay
             RestRequest request = new RestRequest(AddParamToURL(AccountConfig.WeChatLogin_AUTHURL, new KeyValuePair<string, string>("appid", AccountConfig.WeChatLogin_WebURL_Arg_APPID), new KeyValuePair<string, string>("secret", AccountConfig.WeChatLogin_AUTHURL_Arg_Secret), new KeyValuePair<string, string>("code", userID)), Method.GET);
             request.OnBeforeDeserialization = (resp) => { resp.ContentType = "application/json"; };
             var resultModel = restClient.Get<JsonModel.WechatLoginJsonModel>(request);
+            if (!IsResultOK(resultModel) || string.IsNullOrEmpty(resultModel.Data.openid))
+                return false;
             userKey = resultModel.Data.openid;
             return true;  
         }

@@ -60,6 +60,7 @@ namespace EasyPay.Utils
             {
                 app = Application.LoadComponent(new Uri("/Languages/en-US.xaml", UriKind.Relative)) as ResourceDictionary;
             }
+            Application.Current.Resources.MergedDictionaries.Add(app);
         }
         /// <summary>
         /// 根据常量值给定xaml语言文件
@@ -82,21 +83,25 @@ namespace EasyPay.Utils
                 else
                 {
                     app = Application.LoadComponent(new Uri($"/Languages/{language}.xaml", UriKind.Relative)) as ResourceDictionary;
-                    foreach (var item in app.Keys)
+                }
+                foreach (var item in app.Keys)
+                {
+                    if (item.ToString() == key)
                     {
-                        if (item.ToString() == key)
-                        {
-                            value = app[key].ToString
+                        value = app[key].ToString
 
-                                ();
-                            break;
-                        }
+                            ();
+                        break;
                     }
                 }
             }
             catch
             {
-                // A culture with no dictionary of its own reads the en-US one, as LoadLanguage does.
+            }
+            if (string.IsNullOrEmpty(value))
+            {
+                // A culture with no dictionary of its own, or a key that its dictionary lacks,
+                // reads the en-US one, as LoadLanguage does.
                 app = Application.LoadComponent(new Uri("/Languages/en-US.xaml", UriKind.Relative)) as ResourceDictionary;
                 value = app.Contains(key) ? app[key].ToString() : value;
             }
@@ -130,7 +135,7 @@ namespace EasyPay.Utils
         public static double GetDoubleFromString(this string source)
         {
             double price = 0;
-            if (double.TryParse(Regex.Replace(source, @"/^-?\d(.\d+)?[^.]/", ""), out price))
+            if (double.TryParse(Regex.Replace(source, @"[^\d.\-]", ""), out price))
             {
                 return price;
             }
@@ -151,7 +156,8 @@ namespace EasyPay.Utils
             var properties = type.GetProperties();
             foreach (var item in properties)
             {
-                item.SetValue(t, item.GetValue(_object));
+                if (item.CanWrite)
+                    item.SetValue(t, item.GetValue(_object));
             }
             return (T)t;
         }

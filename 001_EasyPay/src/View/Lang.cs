@@ -55,7 +55,7 @@ namespace EasyPay.View
             {
                 StreamResourceInfo info = Application.GetResourceStream(new Uri(string.Format("Resources/Globalization/{0}.txt", name), UriKind.Relative));
                 regionDict = new Dictionary<string, string>();
-                StreamReader reader = new StreamReader(info.Stream);
+                using StreamReader reader = new StreamReader(info.Stream);
                 while (!reader.EndOfStream)
                 {
                     string line = reader.ReadLine();

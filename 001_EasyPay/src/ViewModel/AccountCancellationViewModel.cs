@@ -82,7 +82,8 @@ namespace EasyPay.ViewModel
         }
         /// <summary>
         /// Rechecks the phrase regardless of the button state, and does nothing without a
-        /// NationUserAccount. The dialog closes whether the request succeeds, fails or throws.
+        /// NationUserAccount. The dialog closes whether the request succeeds, fails or throws; a
+        /// thrown error is shown first.
         /// </summary>
         private void Cancellation()
         {
@@ -108,7 +109,7 @@ namespace EasyPay.ViewModel
                 }
                 catch (Exception ex)
                 {
-
+                    System.Windows.MessageBox.Show(ex.Message);
                 }
                 this.CloseAction?.Invoke();
             }

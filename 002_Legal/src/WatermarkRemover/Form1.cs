@@ -686,7 +686,9 @@ namespace WatermarkRemover
             picResult.Top = picSource.Top;
             picResult.Width = picSource.Width;
             picResult.Height = picSource.Height;
+            var previous = picResult.Image;
             picResult.Image = BitmapHelper.ToColorBitmap(data, photo.Width, photo.Height);
+            if (previous != picResult.Image) previous?.Dispose();
             picResult.SizeMode = PictureBoxSizeMode.StretchImage;
             picResult.Visible = true;
 

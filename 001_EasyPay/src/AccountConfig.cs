@@ -88,7 +88,7 @@ namespace EasyPay
         /// <summary>
         /// 获取支付宝二维码的URL
         /// </summary>
-        public const string Lantanex_GetALIPayddLink_URL = "https://pay.paycenter.example/appPay/api/alipay/order/getQrCode";
+        public const string Lantanex_GetALIPayLink_URL = "https://pay.paycenter.example/appPay/api/alipay/order/getQrCode";
 
         /// <summary>
         /// 根据token获取用户信息

@@ -56,18 +56,18 @@ namespace EasyPay
         /// <summary>
         /// 订阅型产品定价状态
         /// </summary>
-        PrivilegeStatus currentLPrivilegeStatus = PrivilegeStatus.Fail;
+        PrivilegeStatus currentPrivilegeStatus = PrivilegeStatus.Fail;
         /// <summary>
         /// 订阅型产品定价状态
         /// </summary>
-        public PrivilegeStatus CurrentLPrivilegeStatus
+        public PrivilegeStatus CurrentPrivilegeStatus
         {
-            get { return currentLPrivilegeStatus; }
+            get { return currentPrivilegeStatus; }
             protected set
             {
-                if (currentLPrivilegeStatus != value)
+                if (currentPrivilegeStatus != value)
                 {
-                    currentLPrivilegeStatus = value;
+                    currentPrivilegeStatus = value;
                     CurrentPrivilegeStatusChanged?.Invoke(value);
                 }
             }
@@ -111,8 +111,10 @@ namespace EasyPay
         /// 使用账户密码登陆（包括微信、支付宝等第三方登陆）
         /// </summary>
         /// <returns>异步任务</returns>
-        public abstract Task<bool> UserLoginAsync(); public abstract Task<PayResult> Purchase(PrivilegeItem privilegeItem);
-        public abstract Task<bool> GetAllPrivilegeItem();  public abstract Task<bool> GetAllPrivilegeItem(string[] pricesIds);
+        public abstract Task<bool> UserLoginAsync();
+        public abstract Task<PayResult> Purchase(PrivilegeItem privilegeItem);
+        public abstract Task<bool> GetAllPrivilegeItem();
+        public abstract Task<bool> GetAllPrivilegeItem(string[] pricesIds);
 
         /// <summary>
         /// 获取历史订单

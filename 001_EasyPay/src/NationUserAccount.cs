@@ -39,7 +39,7 @@ namespace EasyPay
 
         private System.Windows.Window window;
         private WebBrowser webBrowser;
-        private Uri redirectUlr;
+        private Uri redirectUrl;
 
         [DllImport("wininet.dll", SetLastError = true, CharSet = CharSet.Auto)]
         public static extern bool InternetSetOption(IntPtr hInternet, int dwOption, IntPtr lpBuffer, int dwBufferLength);
@@ -98,7 +98,7 @@ namespace EasyPay
             CurrentLoginStatus = LoginStatus.Loading;
             //拉起登陆界面
             this.OpenLoginWeb(LoginURL);
-            if (redirectUlr == null)
+            if (redirectUrl == null)
             {
                 CurrentLoginStatus = LoginStatus.Fail;
                 return Task.Run(() => { return false; });
@@ -106,8 +106,8 @@ namespace EasyPay
 
             return Task.Run(() =>
             {
-                var suc = GetUserInfoByRedirectURL(redirectUlr);
-                redirectUlr = null;
+                var suc = GetUserInfoByRedirectURL(redirectUrl);
+                redirectUrl = null;
                 if (suc)
                 {
                     CurrentLoginStatus = LoginStatus.Suc;
@@ -135,8 +135,6 @@ namespace EasyPay
             if (IsResultOK<LantanexWrapUserInfoJsonModel>(restResponse))
             {
                 var content = restResponse.Data;
-                var vip = content.data.isR;
-                var exp = content.data.timeExpire;
 
                 //保存userKey
                 userKey = content.data.userId;
@@ -144,8 +142,8 @@ namespace EasyPay
                 //保存User      
                 User = new UserInfo()
                 {
-                    ExpiredDate = exp,
-                    IsVIP = vip,
+                    ExpiredDate = content.data.timeExpire,
+                    IsVIP = content.data.isR,
                     UserName = userKey,
                     ShowName = GetFalseUserName()
                 };
@@ -213,12 +211,12 @@ namespace EasyPay
                 return url.OriginalString.Contains("https://www.paycenter.example");
             else
             {
-                var ss = url.OriginalString.Contains("https://pay.paycenter.example") && url.AbsolutePath == "/";
-                if (ss)
+                var isMatch = url.OriginalString.Contains("https://pay.paycenter.example") && url.AbsolutePath == "/";
+                if (isMatch)
                 {
                     InternetSetOption(IntPtr.Zero, 42, IntPtr.Zero, 0);
                 }
-                return ss;
+                return isMatch;
             }
         }
 
@@ -265,11 +263,11 @@ namespace EasyPay
         {
             if (restResponse.StatusCode == HttpStatusCode.OK && restResponse.ErrorException == null && restResponse.Data != null)
             {
-                var proterty = typeof(T).GetProperty("succ");//T中是否有名为 succ 的Property
-                if (proterty != null)
+                var property = typeof(T).GetProperty("succ");//T中是否有名为 succ 的Property
+                if (property != null)
                 {
                     bool suc;
-                    if (bool.TryParse(proterty.GetValue(restResponse.Data).ToString(), out suc) && suc)
+                    if (bool.TryParse(property.GetValue(restResponse.Data).ToString(), out suc) && suc)
                         return true;
                     else
                         return false;
@@ -294,7 +292,7 @@ namespace EasyPay
         {
             Task<bool> task = new Task<bool>(() =>
             {
-                CurrentLPrivilegeStatus = PrivilegeStatus.Loading;
+                CurrentPrivilegeStatus = PrivilegeStatus.Loading;
                 var priceItemModel = JsonModel.LantanexJsonModel.GetPriceItemModel(priceIds);
                 RestRequest request = new RestRequest(AccountConfig.Lantanex_GetPrice_URL, Method.POST);
                 request.AddJsonBody(priceItemModel);
@@ -310,12 +308,12 @@ namespace EasyPay
                         Title = v.subject,
                         VIPType = v.buyCount,
                     }).OrderBy(v => v).ToArray();
-                    CurrentLPrivilegeStatus = PrivilegeStatus.Suc;
+                    CurrentPrivilegeStatus = PrivilegeStatus.Suc;
                     return true;
                 }
                 else
                 {
-                    CurrentLPrivilegeStatus = PrivilegeStatus.Fail;
+                    CurrentPrivilegeStatus = PrivilegeStatus.Fail;
                     return false;
                 }
             });
@@ -383,17 +381,14 @@ namespace EasyPay
             if (IsResultOK<LantanexWrapUserInfoJsonModel>(restResponse))
             {
                 var content = restResponse.Data;
-                var kk = content.data.userId;
-                var vip = content.data.isR;
-                var exp = content.data.timeExpire;
                 SaveToken(content.data.accessToken);//保存Token              
                 SaveFalseUserName(content.data.userId);//保存userName           
                 User = new UserInfo()
                 {
-                    ExpiredDate = exp,
-                    IsVIP = vip,
+                    ExpiredDate = content.data.timeExpire,
+                    IsVIP = content.data.isR,
                     UserName = userKey,
-                    ShowName = kk    
+                    ShowName = content.data.userId
                 }; //保存User
                 SetUserCache();
                 return true;
@@ -440,7 +435,7 @@ namespace EasyPay
             else
             {
                 lantanexJsonModel.body = attachStr;
-                getOrderURL = AccountConfig.Lantanex_GetALIPayddLink_URL;
+                getOrderURL = AccountConfig.Lantanex_GetALIPayLink_URL;
             }
 
             RestRequest request = new RestRequest(getOrderURL, Method.POST);
@@ -503,14 +498,14 @@ namespace EasyPay
         /// <summary>
         /// 获取中国区的Key值
         /// </summary>
-        protected string Get3rdUserPrimaryKeyValueByName(Uri URL, string PrimayKeyName)
+        protected string Get3rdUserPrimaryKeyValueByName(Uri URL, string primaryKeyName)
         {
             string value = URL.Query.Replace("?", "").Split('&').FirstOrDefault(v =>
             {
                 if (!string.IsNullOrWhiteSpace(v))
                 {
-                    var ss = v.Split('=');
-                    if (ss.Length == 2 && ss[0].Equals(PrimayKeyName, StringComparison.OrdinalIgnoreCase))
+                    var pair = v.Split('=');
+                    if (pair.Length == 2 && pair[0].Equals(primaryKeyName, StringComparison.OrdinalIgnoreCase))
                     {
                         return true;
                     }
@@ -526,7 +521,7 @@ namespace EasyPay
         {
             if (NavigationURLIsMatch(e.Uri))
             {
-                redirectUlr = e.Uri;
+                redirectUrl = e.Uri;
                 if (!window.DialogResult.HasValue)
                 {
                     window.DialogResult = true;
@@ -575,11 +570,11 @@ namespace EasyPay
                   CurrentLoginStatus = LoginStatus.Loading;
                   if (!string.IsNullOrWhiteSpace(accessToken))
                   {
-                      var bSUc = GetUserInfoByToken();
-                      if (bSUc)
+                      var success = GetUserInfoByToken();
+                      if (success)
                       {
                           CurrentLoginStatus = LoginStatus.Suc;
-                          return bSUc;
+                          return success;
                       }                      
                   }
                   CurrentLoginStatus = LoginStatus.Fail;

@@ -49,7 +49,7 @@ namespace EasyPay
                     DefaultAccount = new NationUserAccount();
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
 
             }

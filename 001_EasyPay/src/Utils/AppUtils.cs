@@ -7,17 +7,13 @@ namespace EasyPay.Utils
     {
         public static long GetInstallTime()
         {
-            var datatime=GetInstallDateTime();
             // Local creation times are turned into milliseconds since the Unix epoch using the
             // local offset.
-            long msTime = new DateTimeOffset(datatime).ToUnixTimeMilliseconds();
-            return msTime;
+            return new DateTimeOffset(GetInstallDateTime()).ToUnixTimeMilliseconds();
         }
         public static long GetUpdateTime()
         {
-            var datatime=GetUpdateDateTime();
-            long msTime = new DateTimeOffset(datatime).ToUnixTimeMilliseconds();
-            return msTime;
+            return new DateTimeOffset(GetUpdateDateTime()).ToUnixTimeMilliseconds();
         }
 
         public static DateTime GetInstallDateTime()

@@ -11,27 +11,27 @@ namespace EasyPay.Utils
         /// <summary>
         /// Cached culture name. It is reread whenever the cache is blank.
         /// </summary>
-        private static string getLanguage=null;
+        private static string cachedLanguage=null;
 
         public static string Getlanguage
         {
             get
             {
-                if (string.IsNullOrWhiteSpace(getLanguage))
+                if (string.IsNullOrWhiteSpace(cachedLanguage))
                 {
                     try
                     {
-                        getLanguage = Thread.CurrentThread.CurrentCulture.Name;
+                        cachedLanguage = Thread.CurrentThread.CurrentCulture.Name;
                     }
                     catch
                     {
-                        getLanguage = null;
+                        cachedLanguage = null;
                     }
                 }
-                return getLanguage;
+                return cachedLanguage;
             }
             private set {
-                getLanguage = value;
+                cachedLanguage = value;
             }
         }
         /// <summary>
@@ -88,9 +88,7 @@ namespace EasyPay.Utils
                 {
                     if (item.ToString() == key)
                     {
-                        value = app[key].ToString
-
-                            ();
+                        value = app[key].ToString();
                         break;
                     }
                 }

@@ -28,7 +28,7 @@ namespace EasyPay.View
                 {
                     DoCancellation();
                 }
-                catch(Exception ex)
+                catch(Exception)
                 {
 
                 }

@@ -18,7 +18,7 @@ namespace EasyPay.View
 
         /// <summary>
         /// Takes the greatest of the three text lengths, with ties going to the later text, and
-        /// passes it to sw to shrink the fonts.
+        /// passes it to ShrinkFonts.
         /// </summary>
         private void BuyVIP_Loaded(object sender, RoutedEventArgs e)
         {
@@ -39,14 +39,14 @@ namespace EasyPay.View
                     num = text3.Text.Length;
                 }
             }
-            sw(num);
+            ShrinkFonts(num);
         }
 
         /// <summary>
         /// Over 30 characters sets size 13, and over 33 then overrides that with 11. For example,
         /// 32 gives 13, 40 gives 11, and 30 or fewer keeps the XAML size.
         /// </summary>
-        private void sw(int num)
+        private void ShrinkFonts(int num)
         {
             if (30 < num)
             {

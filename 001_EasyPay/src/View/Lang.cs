@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
-using System.Linq;
 using System.Threading;
 using System.Windows;
 using System.Windows.Markup;
@@ -36,7 +35,7 @@ namespace EasyPay.View
                         dict.Add(name, regionDict);
                     }
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
                     continue;
                 }
@@ -62,12 +61,12 @@ namespace EasyPay.View
                     // Empty lines and lines without a comma are skipped.
                     if (!string.IsNullOrEmpty(line) && line.Contains(","))
                     {
-                        string[] keyValues = line.Split(',').ToArray();
+                        string[] keyValues = line.Split(',');
                         regionDict.Add(keyValues[0], keyValues[1]);
                     }
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
 
             }

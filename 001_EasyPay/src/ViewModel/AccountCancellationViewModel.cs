@@ -4,7 +4,6 @@ using EasyPay.Utils;
 using EasyPay.View;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
-using Newtonsoft.Json;
 using RestSharp;
 using System;
 using System.Windows;
@@ -94,7 +93,6 @@ namespace EasyPay.ViewModel
                 {
                     LantanexJsonModel jsonModel = new LantanexJsonModel();
                     jsonModel.accessToken = user.accessToken;
-                    var jsonString = JsonConvert.SerializeObject(jsonModel);
                     var request = new RestRequest(AccountConfig.AccountCancellation_URL, Method.POST, RestSharp.DataFormat.Json);
                     request.AddJsonBody(jsonModel);
                     // This is a synchronous call, so the calling thread waits up to the 30 s

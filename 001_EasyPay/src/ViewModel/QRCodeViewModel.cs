@@ -108,8 +108,6 @@ namespace EasyPay.ViewModel
                 // 重新获取用户信息
                 await UserAccountHelper.DefaultAccount.DefaultUserLoginAsync(false);
 
-                var account = UserAccountHelper.DefaultAccount;
-
                 (bool isSuccess, List<Model.OrderModel> orders) = await UserAccountHelper.DefaultAccount.GetHistoricalOrders();
                 if (isSuccess)
                 {
@@ -119,7 +117,7 @@ namespace EasyPay.ViewModel
                         // Only orders with a non-blank orderNo and state "1" are compared, by
                         // outTradeNo, with the order number of the last successful purchase.
                         // CurrentPayResult stays null if no QR code was ever shown.
-                        var order = orders?.Where(x => !string.IsNullOrWhiteSpace(x.orderNo) && x.state.Equals("1"))?.ToList()?.
+                        var order = orders?.Where(x => !string.IsNullOrWhiteSpace(x.orderNo) && x.state.Equals("1")).
                             FirstOrDefault(x => x.outTradeNo == CurrentPayResult.PurchaseOrder);
                         if (order != null)
                         {
@@ -210,10 +208,10 @@ namespace EasyPay.ViewModel
         {
             QRCodeGenerator codeGenerator = new QRCodeGenerator();//实例化二维码生成器
             //生成二维码数据
-            QRCodeData code_data = codeGenerator.CreateQrCode(msg, QRCodeGenerator.ECCLevel.L, true, true,
+            QRCodeData codeData = codeGenerator.CreateQrCode(msg, QRCodeGenerator.ECCLevel.L, true, true,
                             QRCodeGenerator.EciMode.Utf8, version);
             //使用Bitmap绘制二维码图像
-            QRCode qrcode = new QRCode(code_data);
+            QRCode qrcode = new QRCode(codeData);
             // No icon is drawn, so the icon size and border arguments have no effect; the final
             // true draws the quiet zone.
             var bitmap = qrcode.GetGraphic(pixel, System.Drawing.Color.Black, System.Drawing.Color.White, null, 32, 2, true, null);

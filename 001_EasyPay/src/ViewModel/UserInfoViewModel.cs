@@ -36,15 +36,15 @@ namespace EasyPay.ViewModel
             }
         }
 
-        Torlavex.Models.Platform currentPlatfrom;
+        Torlavex.Models.Platform currentPlatform;
         /// <summary>
         /// The setter raises no change notification. The flags derived from it refresh only when
         /// UserLoginStatus is set again.
         /// </summary>
-        public Torlavex.Models.Platform CurrentPlatfrom
+        public Torlavex.Models.Platform CurrentPlatform
         {
-            get { return currentPlatfrom; }
-            set { currentPlatfrom = value; }
+            get { return currentPlatform; }
+            set { currentPlatform = value; }
         }
         LoginStatus loginStatus;
         /// <summary>
@@ -83,7 +83,7 @@ namespace EasyPay.ViewModel
             {
                 // A failed login on win32 offers the wallet login popup; the same failure on uwp
                 // shows the retry button instead.
-                return UserLoginStatus == LoginStatus.Fail && CurrentPlatfrom == Torlavex.Models.Platform.win32;
+                return UserLoginStatus == LoginStatus.Fail && CurrentPlatform == Torlavex.Models.Platform.win32;
             }
         }
         /// <summary>
@@ -93,7 +93,7 @@ namespace EasyPay.ViewModel
         {
             get
             {
-                return UserLoginStatus == LoginStatus.Fail && CurrentPlatfrom == Torlavex.Models.Platform.uwp;
+                return UserLoginStatus == LoginStatus.Fail && CurrentPlatform == Torlavex.Models.Platform.uwp;
             }
         }
         /// <summary>
@@ -103,7 +103,7 @@ namespace EasyPay.ViewModel
         {
             get
             {
-                return CurrentPlatfrom == Torlavex.Models.Platform.win32;
+                return CurrentPlatform == Torlavex.Models.Platform.win32;
             }
         }
         /// <summary>
@@ -158,25 +158,25 @@ namespace EasyPay.ViewModel
             }
         }
         /// <summary>
-        /// GetUseAccountMessage runs before CurrentPlatfrom is assigned, so the flags first raised
+        /// GetUserAccountMessage runs before CurrentPlatform is assigned, so the flags first raised
         /// there see the platform's default value.
         /// </summary>
         public UserInfoViewModel()
         {
             // 初始化数据
-            GetUseAccountMessage();
+            GetUserAccountMessage();
             // 初始化订阅
             UserAccountHelper.DefaultAccount.CurrentLoginStatusChanged += DefaultAccount_CurrentLoginStatusChanged;
-            BuyVipCommand = new RelayCommand(OnBuyVipComand, false);
+            BuyVipCommand = new RelayCommand(OnBuyVipCommand, false);
             LogoutCommand = new RelayCommand(Logout, false);
             AccountCancellationCommand = new RelayCommand(AccountCancellation, false);
-            CurrentPlatfrom = UserAccountHelper.DefaultAccount.CurrentPlatform;
+            CurrentPlatform = UserAccountHelper.DefaultAccount.CurrentPlatform;
 
         }
         /// <summary>
         /// 设置数据源
         /// </summary>
-        public void GetUseAccountMessage()
+        public void GetUserAccountMessage()
         {
             // Login status events may arrive off the UI thread. Invoke marshals the update and
             // blocks the caller until it finishes. Application.Current must exist.
@@ -202,8 +202,7 @@ namespace EasyPay.ViewModel
 
         private void DefaultAccount_CurrentLoginStatusChanged(LoginStatus loginStatus)
         {
-            GetUseAccountMessage();
-            var model = this.UserInfo;
+            GetUserAccountMessage();
         }
         /// <summary>
         /// 退出登录命令
@@ -230,7 +229,7 @@ namespace EasyPay.ViewModel
         /// <summary>
         /// 购买 vip 命令
         /// </summary>
-        private void OnBuyVipComand()
+        private void OnBuyVipCommand()
         {
             TorlaVex.AnalysisReport.AnalysisReportHelper.Report_OpenVipPage("个人信息");
             Dialog.Show<View.BuyVIP>("").GetResultAsync<bool>();

@@ -106,7 +106,7 @@ namespace Legal.Geometry {
             List<Point3D> vertex_list = new List<Point3D>();
             vertex_list.AddRange(coors);
 
-            control_points.Clear(); ;
+            control_points.Clear();
             // Clear is redundant here because the list is replaced by the new one.
             control_points = BuildControlConvex(no_of_vertex, vertex_list);//求得辅助性控制点（n+3个）
             #region 构造n-3条三次非均匀B样条曲线段（注意四个控制点的顺序）

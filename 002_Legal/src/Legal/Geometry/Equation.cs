@@ -188,27 +188,27 @@ namespace Legal.Geometry
             // NaN angles.
             double zCenter = Math.Sqrt(eye[0] * eye[0] + eye[1] * eye[1] + eye[2] * eye[2]);
             
-            double cosBeta = Math.Acos(eye[2] / zCenter);
+            double beta = Math.Acos(eye[2] / zCenter);
             // An eye on the Z axis gives zero under the root and a NaN angle.
-            double cosPhi = Math.Acos(eye[0] / Math.Sqrt(eye[0] * eye[0] + eye[1] * eye[1]));
+            double phi = Math.Acos(eye[0] / Math.Sqrt(eye[0] * eye[0] + eye[1] * eye[1]));
             
             return new double[,] { 
                                       {
-			                                -Math.Sin(cosPhi),
-			                                -Math.Cos(cosPhi)*Math.Cos(cosBeta),
-			                                -Math.Cos(cosPhi)*Math.Sin(cosBeta),
+			                                -Math.Sin(phi),
+			                                -Math.Cos(phi)*Math.Cos(beta),
+			                                -Math.Cos(phi)*Math.Sin(beta),
 			                                 0
                         },
                         {
-                                     Math.Cos(cosPhi),
-            		                 -Math.Sin(cosPhi)*Math.Cos(cosBeta),
-			                         -Math.Sin(cosPhi)*Math.Sin(cosBeta),
+                                     Math.Cos(phi),
+            		                 -Math.Sin(phi)*Math.Cos(beta),
+			                         -Math.Sin(phi)*Math.Sin(beta),
 			                         0
                         },
                         {
                                          0,
-                        		         Math.Sin(cosBeta),
-			                             -Math.Cos(cosBeta),
+                        		         Math.Sin(beta),
+			                             -Math.Cos(beta),
 			                             0
                         },
                         {
@@ -278,15 +278,14 @@ namespace Legal.Geometry
         }
         public static double[,] PerspectiveAtEye(Point3D eye)
         {
-            // Despite the name this is the length in the XY plane; an eye on the Z axis divides by
-            // zero.
-            double xzLength = Math.Sqrt(eye.X*eye.X+eye.Y*eye.Y);
+            // The length in the XY plane; an eye on the Z axis divides by zero.
+            double xyLength = Math.Sqrt(eye.X*eye.X+eye.Y*eye.Y);
             double xyzLength = Math.Sqrt(eye.X * eye.X + eye.Y * eye.Y + eye.Z * eye.Z);
 
             return new double[,]{
-                    {-eye.Y/xzLength,-eye.X*eye.Z/(xzLength*xyzLength),-eye.X/xyzLength,0},
-			    {eye.X/xzLength,-eye.Y*eye.Z/(xzLength*xyzLength),- eye.Y/xyzLength,0},
-			    {0,xzLength/xyzLength ,-eye.Z/xyzLength,0},
+                    {-eye.Y/xyLength,-eye.X*eye.Z/(xyLength*xyzLength),-eye.X/xyzLength,0},
+			    {eye.X/xyLength,-eye.Y*eye.Z/(xyLength*xyzLength),- eye.Y/xyzLength,0},
+			    {0,xyLength/xyzLength ,-eye.Z/xyzLength,0},
 			    {0,0,xyzLength,1}
             };
         }

@@ -31,10 +31,10 @@ namespace Legal.Geometry
         /// <summary>
         /// Ke, Ka, Kd and Ks are coefficients set by default to 0.5, 0.2, 0.4 and 0.4.
         /// </summary>
-        public double Ke = (double)0.5;
-        public double Ka = (double)0.2;
-        public double Kd = (double)0.4;
-        public double Ks = (double)0.4;
+        public double Ke = 0.5;
+        public double Ka = 0.2;
+        public double Kd = 0.4;
+        public double Ks = 0.4;
         public Material() { }
     }
 }

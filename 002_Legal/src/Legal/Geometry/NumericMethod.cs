@@ -89,7 +89,7 @@ namespace Legal.Geometry {
         public static int Gaus(double[] a, ref double[] b, int n) {
             int i, j, k, r = 0, kr, l;
             double d, p;
-            int[] strnPS = new int[n];
+            int[] swappedColumn = new int[n];
             int flag = 1;
             for (j = 0; j <= n - 2; j++) {
                 d = 0;
@@ -98,9 +98,9 @@ namespace Legal.Geometry {
                         p = System.Math.Abs(a[k * n + l]);
                         if (p > d) {
                             d = p;
-                            // strnPS records which column was swapped into j, so the unknowns can
+                            // swappedColumn records which column was swapped into j, so the unknowns can
                             // be put back in order after back substitution.
-                            strnPS[j] = l;
+                            swappedColumn[j] = l;
                             r = k;
                         }
                     }
@@ -109,10 +109,10 @@ namespace Legal.Geometry {
                     flag = 0;
                 }
                 else {
-                    if (!(strnPS[j] == j)) {
+                    if (!(swappedColumn[j] == j)) {
                         for (k = 0; k <= n - 1; k++) {
                             i = k * n + j;
-                            kr = k * n + strnPS[j];
+                            kr = k * n + swappedColumn[j];
                             p = a[i];
                             a[i] = a[kr];
                             a[kr] = p;
@@ -162,12 +162,12 @@ namespace Legal.Geometry {
                     b[k] = b[k] - p;
                 }
                 // The unknowns are swapped back in reverse order so the column swaps are undone.
-                strnPS[n - 1] = n - 1;
+                swappedColumn[n - 1] = n - 1;
                 for (k = n - 1; k >= 0; k--) {
-                    if (!(strnPS[k] == k)) {
+                    if (!(swappedColumn[k] == k)) {
                         p = b[k];
-                        b[k] = b[strnPS[k]];
-                        b[strnPS[k]] = p;
+                        b[k] = b[swappedColumn[k]];
+                        b[swappedColumn[k]] = p;
                     }
                 }
                 return 1;

@@ -68,7 +68,7 @@ namespace Legal.Image
             System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(dsImage);
             g.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.Bilinear;
             g.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.HighQuality;
-            Point point = new Point((int)(W - w) / 2, (int)(H - h) / 2);
+            Point point = new Point((W - w) / 2, (H - h) / 2);
             Rectangle imgRectangle = new Rectangle(point.X, point.Y, w, h);
             Point pCenter = new Point(imgRectangle.X + imgRectangle.Width / 2, imgRectangle.Y + imgRectangle.Height / 2);
             g.TranslateTransform(pCenter.X, pCenter.Y);
@@ -185,10 +185,10 @@ namespace Legal.Image
                 for (int x_Old = 0; x_Old < Dest_w; x_Old++)
                 {
                     // y 轴坐标决定的偏移量调整到以图象中心来做旋转，然后再在 x 轴上转角度 alpha
-                    double x_Imagecenter = (double)x_Old - 0.5 * Dest_w;
+                    double x_Imagecenter = x_Old - 0.5 * Dest_w;
                     // Y is negated so the centred coordinates grow upward, as in the maths
                     // convention.
-                    double y_Imagecenter = 0.5 * Dest_h - (double)y_Old;
+                    double y_Imagecenter = 0.5 * Dest_h - y_Old;
                     double x_New = x_Imagecenter * Math.Cos(alpha) - y_Imagecenter * Math.Sin(alpha);
                     double y_New = x_Imagecenter * Math.Sin(alpha) + y_Imagecenter * Math.Cos(alpha);
                    
@@ -200,10 +200,10 @@ namespace Legal.Image
                     {
 
                         // y 轴上从下往上应翻转
-                        double iSrc = Math.Round((double)(0.5 * bmp_height - y_New));
+                        double iSrc = Math.Round(0.5 * bmp_height - y_New);
                         // Both source coordinates are already rounded, so the floor and ceiling
                         // pairs below usually match.
-                        double jSrc = Math.Round((double)(0.5 * bmp_width + x_New));
+                        double jSrc = Math.Round(0.5 * bmp_width + x_New);
 
 
                         int x_blue0 = (int)Math.Floor(jSrc);
@@ -213,7 +213,7 @@ namespace Legal.Image
                         int y_blue1 = (int)Math.Ceiling(iSrc);
 
                         int x_green0 = (int)Math.Ceiling(jSrc);
-                        int y_green0 = (int)Math.Floor(iSrc); ;
+                        int y_green0 = (int)Math.Floor(iSrc);
 
                         int x_green1 = (int)Math.Floor(jSrc);
                         int y_green1 = (int)Math.Ceiling(iSrc);
@@ -225,17 +225,17 @@ namespace Legal.Image
                         int y_red1 = (int)Math.Floor(iSrc);
 
                         // 获取四点的值
-                        double Cblue0 = (double)rgbValues[y_red1 * stride + x_blue0 * 3];
-                        double Cblue1 = (double)rgbValues[y_green0 * stride + x_green0 * 3];
-                        double Cgreen0 = (double)rgbValues[y_blue0 * stride + x_green0 * 3];
-                        double Cgreen1 = (double)rgbValues[y_green1 * stride + x_green1 * 3];
+                        double Cblue0 = rgbValues[y_red1 * stride + x_blue0 * 3];
+                        double Cblue1 = rgbValues[y_green0 * stride + x_green0 * 3];
+                        double Cgreen0 = rgbValues[y_blue0 * stride + x_green0 * 3];
+                        double Cgreen1 = rgbValues[y_green1 * stride + x_green1 * 3];
 
                         // 计算实际偏移量下的权重
                         double cblue_Value_up =((x_red1 - x_Old)*Cblue0 + (x_Old - x_red0) * Cblue1);
                         double cgreen_value_down = (x_red1 - x_Old) * Cgreen1 + (x_Old - x_red0) * Cgreen0;
 
                         // 用权重计算平均 RGB 值
-                        double Value = (y_blue0 - y_Old)* cblue_Value_up + (y_Old - y_red0)*cgreen_value_down; ;
+                        double Value = (y_blue0 - y_Old)* cblue_Value_up + (y_Old - y_red0)*cgreen_value_down;
 
                         // Value is clamped to 0 or 255 only, and the computed byte is not written
                         // to dest_bmp.
@@ -251,7 +251,7 @@ namespace Legal.Image
             // 解除锁定
             bmp.UnlockBits(bmp_data);
 
-            return dest_bmp; ;
+            return dest_bmp;
         }
 
     }

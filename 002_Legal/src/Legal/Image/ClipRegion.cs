@@ -33,7 +33,7 @@ namespace Legal.Image
         /// <summary>
         /// True as soon as any of the four limits differs from its -1 default.
         /// </summary>
-        public static bool InRegion { get { return (limit_left + limit_right + limit_top + limit_bottom == -4 ? false : true); } }
+        public static bool InRegion { get { return limit_left + limit_right + limit_top + limit_bottom != -4; } }
         private static void Reset()
         {
             int limit = -1;

@@ -38,7 +38,7 @@ namespace Legal.Image
             return buffer;
         }
 
-        public static byte[] OperationEraser(byte[] array, int stride, int width, int height, int x, int y, int radium)
+        public static byte[] OperationEraser(byte[] array, int stride, int width, int height, int x, int y, int radius)
         {
             byte[] buffer = (byte[])array.Clone();
             int delta = stride - width * 3;
@@ -47,11 +47,10 @@ namespace Legal.Image
             {
                 for (int col = 0; col < width; col++)
                 {
-                    // Euclidean distance from (x, y); with radium 10 the cleared disc is about 21
+                    // Euclidean distance from (x, y); with radius 10 the cleared disc is about 21
                     // pixels across.
                     double d = Math.Sqrt((col - x) * (col - x) + (row - y) * (row - y));
-                    if (d <= radium
-                        )
+                    if (d <= radius)
                     {
                         buffer[index] = 255;
                         buffer[index + 1] = 255;
@@ -118,25 +117,21 @@ namespace Legal.Image
             byte[] buffer = (byte[])array.Clone();
             // Tile counts round up, so a partial tile covers the edge; a width of 300 with a
             // GridSize of 128 gives 3 columns of tiles.
-            int gridLat = (int)Math.Ceiling((float)w / StatisticHelper.GridSize);
-            int gridLon = (int)Math.Ceiling((float)h / StatisticHelper.GridSize);
-            for (int grid_y = 0; grid_y < gridLon
-                ; grid_y++)
+            int gridColumns = (int)Math.Ceiling((float)w / StatisticHelper.GridSize);
+            int gridRows = (int)Math.Ceiling((float)h / StatisticHelper.GridSize);
+            for (int grid_y = 0; grid_y < gridRows; grid_y++)
             {
-                for (int grid_x = 0; grid_x < gridLat
-                    ; grid_x++)
+                for (int grid_x = 0; grid_x < gridColumns; grid_x++)
                 {
                     // Each tile owns 7 consecutive Matrix entries, and only entry 0, the gray one,
                     // gives the cut-off here; Matrix must be built for the same w and h first.
-                    int index = (grid_y * gridLat + grid_x) * 7;
+                    int index = (grid_y * gridColumns + grid_x) * 7;
                     // ClipGray can come back negative to mark a fallback level, and Abs turns it
                     // back into a usable threshold.
                     int clipGray = Math.Abs(StatisticHelper.Matrix[index].ClipGray);
-                    for (int prow = 0; prow < StatisticHelper.GridSize
-                        ; prow++)
+                    for (int prow = 0; prow < StatisticHelper.GridSize; prow++)
                     {
-                        for (int pcol = 0; pcol < StatisticHelper.GridSize
-                            ; pcol++)
+                        for (int pcol = 0; pcol < StatisticHelper.GridSize; pcol++)
                         {
                             int row = grid_y * StatisticHelper.GridSize + prow;
                             if (row > h - 1)
@@ -161,13 +156,12 @@ namespace Legal.Image
                             // The row offset comes from the stride, so row padding is handled
                             // without a running index.
                             int i = row * stride + col * 3;
-                            byte bb3 = array[i + 2];
-                            byte bb2 = array[i + 1];
-                            byte bb1 = array[i];
+                            byte red = array[i + 2];
+                            byte green = array[i + 1];
+                            byte blue = array[i];
                             // GrayOf takes red first, and the bytes go in as red, green, blue; any
                             // pixel lighter than the tile's cut-off is set to white.
-                            if (ColorGrade.GrayOf(bb3, bb2, bb1) > clipGray
-                            )
+                            if (ColorGrade.GrayOf(red, green, blue) > clipGray)
                             {
                                 buffer[i + 2] = 255;
                                 buffer[i + 1] = 255;

@@ -27,12 +27,12 @@ namespace Legal.Image
         }
         private static void CreateGrids(int width, int height)
         {
-            int gridLat = (int)Math.Ceiling((float)width / GridSize);
-            int gridLon = (int)Math.Ceiling((float)height / GridSize);
+            int gridColumns = (int)Math.Ceiling((float)width / GridSize);
+            int gridRows = (int)Math.Ceiling((float)height / GridSize);
             Matrix.Clear();
             // Seven StatisticInfo entries for each tile, so Index % 7 gives the channel class and
             // Index / 7 the tile.
-            for (int i = 0; i < gridLat * gridLon * 7; i++)
+            for (int i = 0; i < gridColumns * gridRows * 7; i++)
             {
                 StatisticInfo s = new StatisticInfo();
                 s.Index = i;
@@ -48,9 +48,7 @@ namespace Legal.Image
                 index = 0; // gray
             if (index == 0)
             {
-                Items[0].Append(ColorGrade.GrayOf(r, g, b)
-                    , (byte)Math.Max(Math.Max(Math.Abs(r - g), Math.Abs(r - b)), Math.Abs(g - b))
-                    );
+                Items[0].Append(ColorGrade.GrayOf(r, g, b), (byte)Math.Max(Math.Max(Math.Abs(r - g), Math.Abs(r - b)), Math.Abs(g - b)));
             }
             if (index == 1)
             {
@@ -80,12 +78,12 @@ namespace Legal.Image
 
         public static void AppendGrid(int w, int h, int x, int y, bool all, byte r, byte g, byte b)
         {
-            int gridLat = (int)Math.Ceiling((float)w / GridSize);
+            int gridColumns = (int)Math.Ceiling((float)w / GridSize);
             int gridCol = (int)Math.Floor((float)x / GridSize);
             int gridRow = (int)Math.Floor((float)y / GridSize);
             // Must match the tile layout used in CreateGrids and Execute, or the pixels will be
             // counted in the wrong tile.
-            int m = (gridLat * gridRow + gridCol) * 7;
+            int m = (gridColumns * gridRow + gridCol) * 7;
             int index = ColorGrade.FindIndex(r, g, b);
             if (all)
                 index = 0; // gray
@@ -123,10 +121,10 @@ namespace Legal.Image
 
         public static int GridIndex(int w, int h, int x, int y)
         {
-            int gridLat = (int)Math.Ceiling((float)w / GridSize);
+            int gridColumns = (int)Math.Ceiling((float)w / GridSize);
             int gridCol = (int)Math.Floor((float)x / GridSize);
             int gridRow = (int)Math.Floor((float)y / GridSize);
-            int m = gridLat * gridRow + gridCol;
+            int m = gridColumns * gridRow + gridCol;
             return m * 7;
         }
 
@@ -136,13 +134,12 @@ namespace Legal.Image
             {
                 // Items hold the whole image, so the window is the image's area, as in
                 // GoodOffset.
-                int min = Area;
                 for (int i = 1; i < Items.Count; i++)
                 {
-                    int os = Items[i].SumOffset;
+                    int offsetSum = Items[i].SumOffset;
                     // The empty branch skips channels whose offset sum is outside 0.5% to 5% of
                     // the area; the first channel inside the range wins.
-                    if (os < min / 200 || os > min / 20)
+                    if (offsetSum < Area / 200 || offsetSum > Area / 20)
                     {
 
                     }
@@ -155,11 +152,11 @@ namespace Legal.Image
 
         public static bool GoodOffset(int w, int h)
         {
-            int min = w * h;
+            int area = w * h;
             for (int i = 1; i < Items.Count; i++)
             {
-                int os = Items[i].SumOffset;
-                if (os < min / 200 || os > min / 20)
+                int offsetSum = Items[i].SumOffset;
+                if (offsetSum < area / 200 || offsetSum > area / 20)
                 {
 
                 }

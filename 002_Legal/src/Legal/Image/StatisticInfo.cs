@@ -240,65 +240,65 @@ namespace Legal.Image
         public List<Point> TopPoints(out int first_gray)
         {
             int step = 16;
-            // 17 bins of 16 levels, each centred on i*16 and kept at ls[i + 1], with a zero guard
+            // 17 bins of 16 levels, each centred on i*16 and kept at bins[i + 1], with a zero guard
             // at each end so that a peak can be found at either edge.
-            int[] ls = new int[256 / step + 3];
+            int[] bins = new int[256 / step + 3];
             int max = MaxOf(Count);
-            ls[0] = 0;
+            bins[0] = 0;
             for (int i = 0; i <= 256 / step; i++)
             {
                 int c = 0;
                 for (int j = 0; j < step; j++)
                 {
-                    int ix = i * step + j - 16 / 2;
+                    int ix = i * step + j - step / 2;
                     if (ix < 0 || ix > 255)
                         continue;
                     c += Count[ix];
                 }
-                ls[i + 1] = c;
+                bins[i + 1] = c;
             }
-            ls[ls.Length - 1] = 0;
-            List<Point> lsl = new List<Point>();
-            for (int i = 1; i < (ls.Length - 1); i++)
+            bins[bins.Length - 1] = 0;
+            List<Point> peaks = new List<Point>();
+            for (int i = 1; i < (bins.Length - 1); i++)
             {
-                if (ls[i - 1] < ls[i] && ls[i] > ls[i + 1])
+                if (bins[i - 1] < bins[i] && bins[i] > bins[i + 1])
                 {
-                    Point pt = new Point((i - 1) * step, ls[i]);
-                    lsl.Add(pt);
+                    Point pt = new Point((i - 1) * step, bins[i]);
+                    peaks.Add(pt);
                 }
             }
             // The comparer sorts by count in ascending order, so the smallest peaks are tried
             // first.
-            lsl.Sort((a, b) => { return (a.Y - b.Y); });
+            peaks.Sort((a, b) => { return (a.Y - b.Y); });
             List<Point> result = new List<Point>();
-            for (int i = 0; i < lsl.Count && result.Count < 2; i++)
+            for (int i = 0; i < peaks.Count && result.Count < 2; i++)
             {
-                Point t = lsl[i];
+                Point t = peaks[i];
                 int s = SegmentSum(t.X);
                 // Drops peaks whose ±8 window holds fewer than 1/512 of the tile's pixels, or
                 // fewer than 16 of them.
                 if (s < Width * Height / 512 || s < 16)
                     continue;
-                result.Add(lsl[i]);
+                result.Add(peaks[i]);
             }
             first_gray = 128;
             if (result.Count > 0)
             {
-                List<Point> ls2 = new List<Point>();
-                for (int i = 1; i < (ls.Length - 1); i++)
+                List<Point> valleys = new List<Point>();
+                for (int i = 1; i < (bins.Length - 1); i++)
                 {
-                    if (ls[i - 1] > ls[i] && ls[i] < ls[i + 1])
+                    if (bins[i - 1] > bins[i] && bins[i] < bins[i + 1])
                     {
-                        Point pt = new Point((i - 1) * step, ls[i]);
-                        ls2.Add(pt);
+                        Point pt = new Point((i - 1) * step, bins[i]);
+                        valleys.Add(pt);
                     }
                 }
                 // Valleys are sorted by their distance from the first peak; first_gray takes the
                 // nearest one, or 16 below the first peak when there are no valleys.
-                ls2.Sort((a, b) => { return Math.Abs(a.X - result[0].X) - Math.Abs(b.X - result[0].X); });
-                if (ls2.Count > 0)
+                valleys.Sort((a, b) => { return Math.Abs(a.X - result[0].X) - Math.Abs(b.X - result[0].X); });
+                if (valleys.Count > 0)
                 {
-                    first_gray = ls2[0].X;
+                    first_gray = valleys[0].X;
                 }
                 else
                 {

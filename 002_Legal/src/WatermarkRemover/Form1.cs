@@ -207,10 +207,10 @@ namespace WatermarkRemover
         {
             // history.txt holds the last folder used. A folder that no longer exists falls back to
             // the start-up folder.
-            string path1 = Application.StartupPath + "/history.txt";
-            if (File.Exists(path1))
+            string historyPath = Application.StartupPath + "/history.txt";
+            if (File.Exists(historyPath))
             {
-                oldPath = File.ReadAllText(path1, Encoding.UTF8);
+                oldPath = File.ReadAllText(historyPath, Encoding.UTF8);
                 if (!Directory.Exists(oldPath)) oldPath = "";
             }
 
@@ -226,21 +226,21 @@ namespace WatermarkRemover
             {
                 string resultFile = openFileDialog1.FileName;
 
-                FileInfo fi_1 = new FileInfo(resultFile);
-                oldPath = fi_1.Directory.FullName;
-                File.WriteAllText(path1, oldPath, Encoding.UTF8);
+                FileInfo fileInfo = new FileInfo(resultFile);
+                oldPath = fileInfo.Directory.FullName;
+                File.WriteAllText(historyPath, oldPath, Encoding.UTF8);
 
                 Cursor = Cursors.WaitCursor;
 
                 // The previous photo is kept until the new one is loaded and its charts are built,
                 // and only then disposed.
-                PhotoInfo ph = photo;
+                PhotoInfo previousPhoto = photo;
 
                 photo = new PhotoInfo(resultFile);
 
                 LoadImage();
                 // 图片未能装入：保留前一幅
-                if (photo.Bytes == null) { photo = ph; LocateImage(); Cursor = Cursors.Default; return; }
+                if (photo.Bytes == null) { photo = previousPhoto; LocateImage(); Cursor = Cursors.Default; return; }
 
                 StatisticImage();
 
@@ -256,8 +256,8 @@ namespace WatermarkRemover
 
                 Cursor = Cursors.Default;
 
-                if (ph != null) ph.Dispose();
-                ph = null;
+                if (previousPhoto != null) previousPhoto.Dispose();
+                previousPhoto = null;
                 webBrowser1.Visible = false;
                 picSource.Visible = true;
                 picResult.Visible = true;
@@ -744,7 +744,7 @@ namespace WatermarkRemover
         {
             int all_black_count = 0;
             int center_belt_count = 0;
-            int Center = (size - 1) / 2;
+            int center = (size - 1) / 2;
             for (int j = 0; j < size; j++)
             {
                 for (int i = 0; i < size; i++)
@@ -763,16 +763,16 @@ namespace WatermarkRemover
                     {
                         continue;
                     }
-                    if (i >= (Center - 1) && i <= (Center + 1)) center_belt_count++;
+                    if (i >= (center - 1) && i <= (center + 1)) center_belt_count++;
                     all_black_count++;
                 }
             }
 
             if (all_black_count <= 5 && center_belt_count == 1)
             {
-                for (int j = Center - 1; j <= Center + 1; j++)
+                for (int j = center - 1; j <= center + 1; j++)
                 {
-                    for (int i = Center - 1; i <= Center + 1; i++)
+                    for (int i = center - 1; i <= center + 1; i++)
                     {
                         if (y + j > photo.Height - 1)
                         {
@@ -822,7 +822,7 @@ namespace WatermarkRemover
                 if (list[i].Y < ground - 32) continue;
 
                 // 一个峰点
-                cloud_list.Add(new PointF((float)list[i].X, (float)list[i].Y));
+                cloud_list.Add(new PointF(list[i].X, list[i].Y));
 
                 total_2 += list[i].Y;
             }
@@ -846,35 +846,35 @@ namespace WatermarkRemover
         }
 
         // 平滑成型的轨迹
-        private List<PointF> PlainSmooth(int radium, List<PointF> list)
+        private List<PointF> PlainSmooth(int radius, List<PointF> list)
         {
             List<PointF> new_list = new List<PointF>();
             for (int i = 0; i < list.Count; i++)
             {
                 double altitude = 0;
-                double weigh = 0;
-                for (int x = i - radium; x <= i + radium; x++)
+                double weight = 0;
+                for (int x = i - radius; x <= i + radius; x++)
                 {
                     if (x < 0) continue;
                     if (x >= list.Count) break;
                     altitude += list[x].Y;
-                    weigh++;
+                    weight++;
                 }
-                new_list.Add(new PointF((float)list[i].X, (float)(altitude / weigh)));
+                new_list.Add(new PointF(list[i].X, (float)(altitude / weight)));
             }
             return new_list;
         }
 
         // 高度优化的点序列
-        private List<PointF> AltitudeSmooth(int radium, int direction, List<PointF> list)
+        private List<PointF> AltitudeSmooth(int radius, int direction, List<PointF> list)
         {
             double ground = NearTrend(list.Count, list);     // 底透明轨迹
             List<PointF> new_list = new List<PointF>();
             for (int i = 0; i < list.Count; i++)
             {
                 double altitude = 0;
-                double weigh = 0;
-                for (int x = i - radium; x <= i + radium; x++)
+                double weight = 0;
+                for (int x = i - radius; x <= i + radius; x++)
                 {
                     if (x < 0) continue;
                     if (x >= list.Count) break;
@@ -898,9 +898,9 @@ namespace WatermarkRemover
                         }
                     }
                     altitude += list[x].Y * o;
-                    weigh += o;
+                    weight += o;
                 }
-                new_list.Add(new PointF((float)list[i].X, (float)(altitude / weigh)));
+                new_list.Add(new PointF(list[i].X, (float)(altitude / weight)));
             }
             return new_list;
         }

@@ -75,7 +75,7 @@ namespace WatermarkRemover.ViewModels
             }
         }
 
-        private double scal = 1;
+        private double scale = 1;
         private string scaling = "100%";
         public string Scaling
         {
@@ -303,7 +303,7 @@ namespace WatermarkRemover.ViewModels
                     AppManager.Current.Account.ShowUserWindow(this.ThisWindow);
                     return;
                 }
-                var result = await AppManager.Current.Account.LoginAsync(this.ThisWindow);
+                await AppManager.Current.Account.LoginAsync(this.ThisWindow);
             }
             catch (Exception ex)
             {
@@ -341,8 +341,8 @@ namespace WatermarkRemover.ViewModels
 
                 // Zoom is reset to 1 so the stored pixel rectangles can be drawn at their raw
                 // coordinates.
-                scal = 1;
-                Scaling = $"{scal * 100}%";
+                scale = 1;
+                Scaling = $"{scale * 100}%";
 
                 // Drawings from the previous image are removed before this image's rectangles are
                 // redrawn.
@@ -400,12 +400,12 @@ namespace WatermarkRemover.ViewModels
         private void DoMagnify()
         {
             if (SelectedImageItem == null || !File.Exists(SelectedImageItem.ThisFilePath)) return;
-            // Stops once scal passes 2, so the label tops out at about 210%.
-            if (scal > 2) return;
+            // Stops once scale passes 2, so the label tops out at about 210%.
+            if (scale > 2) return;
             // The label moves by 10 points per step while the canvas is multiplied by 1.1. After
             // three steps it reads 130% but the canvas is 1.331 times the image. Stored rectangles
-            // follow the canvas width, not scal, so they stay correct.
-            scal += 0.1;
+            // follow the canvas width, not scale, so they stay correct.
+            scale += 0.1;
 
             ThisCanvas.Height = ThisCanvas.Height * 1.1;
             ThisCanvas.Width = ThisCanvas.Width * 1.1;
@@ -413,7 +413,7 @@ namespace WatermarkRemover.ViewModels
             {
                 if (o is Rectangle)
                 {
-                    Rectangle rec = (Rectangle)(o as Rectangle);
+                    Rectangle rec = (Rectangle)o;
                     // Positions and sizes are scaled by the same 1.1 as the canvas so drawn
                     // rectangles stay over the same image pixels.
                     Canvas.SetLeft(rec, Canvas.GetLeft(rec) * 1.1);
@@ -422,15 +422,15 @@ namespace WatermarkRemover.ViewModels
                     rec.Width *= 1.1;
                 }
             }
-            Scaling = $"{scal * 100}%";
+            Scaling = $"{scale * 100}%";
         }
 
         private void DoReduce()
         {
             if (SelectedImageItem == null || !File.Exists(SelectedImageItem.ThisFilePath)) return;
-            // Stops once scal drops below 0.2, so the label bottoms out at about 10%.
-            if (scal < 0.2) return;
-            scal -= 0.1;
+            // Stops once scale drops below 0.2, so the label bottoms out at about 10%.
+            if (scale < 0.2) return;
+            scale -= 0.1;
 
             ThisCanvas.Height = ThisCanvas.Height / 1.1;
             ThisCanvas.Width = ThisCanvas.Width / 1.1;
@@ -438,14 +438,14 @@ namespace WatermarkRemover.ViewModels
             {
                 if (o is Rectangle)
                 {
-                    Rectangle rec = (Rectangle)(o as Rectangle);
+                    Rectangle rec = (Rectangle)o;
                     Canvas.SetLeft(rec, Canvas.GetLeft(rec) / 1.1);
                     Canvas.SetTop(rec, Canvas.GetTop(rec) / 1.1);
                     rec.Height /= 1.1;
                     rec.Width /= 1.1;
                 }
             }
-            Scaling = $"{scal * 100}%";
+            Scaling = $"{scale * 100}%";
         }
 
         private void GoBack()

@@ -42,7 +42,7 @@ namespace Watermark_Remover.Helpers
                     Cv2.MorphologyEx(roi, roi, MorphTypes.Dilate, element, iterations: 1);                    //2. 二值图像执行膨胀操作
                     using Mat mask = new Mat(mat.Height, mat.Width, gray.Type(), Scalar.All(0));                                     // 3. 创建与原图像同样大小的Mask 表示要修复的区域
                     using Mat maskROI = mask[rect.Y, rect.Y + rect.Height, rect.X, rect.X + rect.Width];       // 截取文本范围
-                    using Mat add = new Mat(); ;
+                    using Mat add = new Mat();
                     // Cv2.Add saturates at 255, so the sum stays a valid 8-bit mask value.
                     Cv2.Add(roi, maskROI, add);       // 两个文本范围区域做加操作。
                     mask[rect.Y, rect.Y + rect.Height, rect.X, rect.X + rect.Width] = add;                  // 添加到Mark上

@@ -6,7 +6,7 @@ namespace Legal.Geometry {
     /// the given points.
     /// </summary>
     public class BSpline {
-        static double[,] BSplineBasicMatrix = new double[4, 4] {
+        static double[,] BSplineBasisMatrix = new double[4, 4] {
             { -0.16666666666666666, 0.5,  -0.5, 0.16666666666666666 },
             {  0.5,                -1,     0.5, 0                   },
             { -0.5,                 0,     0.5, 0                   },
@@ -89,7 +89,7 @@ namespace Legal.Geometry {
             // Row vector (u³, u², u, 1) times the basis matrix; at u=0 the weights are 1/6, 2/3,
             // 1/6, 0.
             Vector v = new Vector(u * u * u, u * u, u, 1);
-            return NumericMethod.MatrixMulti(4, v, BSplineBasicMatrix);
+            return NumericMethod.MatrixMulti(4, v, BSplineBasisMatrix);
         }
         /// <summary>
         /// 用B样条计算曲线上的点

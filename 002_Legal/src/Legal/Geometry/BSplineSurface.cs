@@ -8,7 +8,7 @@ namespace Legal.Geometry {
         public Point3D[] V = new Point3D[6];//0,1,2  normal=3,4,5
     }
     public class BSplineSurface {
-        static double[,] BSplineBasicMatrix = new double[4, 4] {
+        static double[,] BSplineBasisMatrix = new double[4, 4] {
             { -0.16666666666666666, 0.5,  -0.5, 0.16666666666666666 },
             {  0.5,                -1,     0.5, 0                   },
             { -0.5,                 0,     0.5, 0                   },
